@@ -1,0 +1,9 @@
+namespace Basket2.Model.Evenements
+{
+    enum TypeEvtCnxPupitre
+    {
+        CnxReussie,
+        CnxEchec,
+        Deconnexion
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace Basket2.View
+{
+    internal enum NotificationButton
+    {
+        OK,
+        CANCEL
+    }
+
+    /// <summary>
+    /// Declared from least to most severe: INFO is 0, ERROR is 2.
+    /// </summary>
+    internal enum NotificationLevel
+    {
+        INFO,
+        WARNING,
+        ERROR
+    }
+}
