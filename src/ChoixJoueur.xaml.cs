@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Basket2.Biblio;
 using Basket2.ViewModel;
-using Basket2.Fonction;
 using Basket2.Properties;
 
 namespace Basket2

@@ -10,13 +10,11 @@ using System.Windows.Interop;
 using Basket2.View;
 using Basket2.Properties;
 using Basket2.ViewModel;
-using Basket2.View.Chrono;
 using log4net.Config;
 using System.Windows.Input;
 using Basket2.Model;
 using System.Windows.Threading;
 using System.Media;
-using Basket2.Export;
 using Basket2.Modules;
 using Basket2.Import;
 

@@ -1,5 +1,4 @@
 using Basket2.Biblio;
-using Basket2.Export;
 using Basket2.Properties;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,9 +1,6 @@
 using Basket2.Biblio;
-using Basket2.Export;
 using Basket2.Model;
 using Basket2.Properties;
-using Basket2.View.Jeu.Validation;
-using Basket2.ViewModel.Validation;
 using System.Windows;
 using System.Windows.Controls;
 

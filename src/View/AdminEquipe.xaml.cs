@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Basket2.ViewModel;
-using Basket2.Data;
 
 namespace Basket2.View
 {

@@ -9,12 +9,13 @@ namespace Basket2.View
     }
 
     /// <summary>
-    /// Declared from least to most severe: INFO is 0, ERROR is 2.
+    /// Declared from least to most severe: INFO is 0, ERROR is 2, DANGER is 3.
     /// </summary>
     internal enum NotificationLevel
     {
         INFO,
         WARNING,
-        ERROR
+        ERROR,
+        DANGER
     }
 }

@@ -15,7 +15,6 @@ using Basket2.Model;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
 using Basket2.View;
-using Basket2.View.Admin;
 using log4net;
 using Strings = Basket2.Properties.Strings;
 using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;

@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using Basket2.Biblio;
-using Basket2.Modules.Imports;
+using JetBrains.Annotations;
 
 namespace Basket2.ViewModel
 {

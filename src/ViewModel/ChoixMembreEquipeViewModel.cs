@@ -6,7 +6,6 @@ using Basket2.Biblio;
 using Basket2.Model;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
-using Basket2.View.PrintPdfViews;
 
 namespace Basket2.ViewModel
 {

@@ -20,21 +20,6 @@ using Basket2.View;
 
 namespace Basket2.ViewModel
 {
-	#region ENUM
-
-    /// <summary>
-    /// Type du choix de la rencontre
-    /// </summary>
-    enum ChoixRencontreType {
-        Unselected,
-        FromImport,
-        FromRecup,
-        FromEmpty,
-        FromFile
-    }
-
-	#endregion
-
     class DemarrageTabViewModel : ViewModelBase
     {
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);

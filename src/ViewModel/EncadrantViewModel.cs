@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Basket2.Biblio;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
+using JetBrains.Annotations;
 
 namespace Basket2.ViewModel
 {

@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
+using JetBrains.Annotations;
 
 namespace Basket2.ViewModel
 {

@@ -4,6 +4,7 @@ using Basket2.Model;
 using Basket2.Model.Evenements;
 using Basket2.Modules.Utils;
 using Basket2.Properties;
+using JetBrains.Annotations;
 
 namespace Basket2.ViewModel
 {

@@ -4,7 +4,6 @@ using Basket2.Model;
 using Basket2.Model.Evenements;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
-using Basket2.Utils;
 
 namespace Basket2.ViewModel
 {

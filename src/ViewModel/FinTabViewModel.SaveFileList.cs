@@ -9,8 +9,6 @@ using Basket2.Import.Model;
 
 using Basket2.Model;
 using Basket2.Model.Evenements;
-using Basket2.Model.Joueurs;
-using Basket2.Model.Databag;
 using Basket2.Model.Utils;
 
 using Basket2.Modules;
@@ -18,7 +16,6 @@ using Basket2.Modules.Utils;
 using Basket2.Modules.HTTP;
 
 using Basket2.Properties;
-using Basket2.Biblio.Templates;
 using Basket2.Modules.Async;
 
 namespace Basket2.ViewModel

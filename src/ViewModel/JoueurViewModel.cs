@@ -4,6 +4,7 @@ using System.Linq.Expressions;
 using System.Windows.Input;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
+using JetBrains.Annotations;
 
 namespace Basket2.ViewModel
 {

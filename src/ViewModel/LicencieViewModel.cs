@@ -1,5 +1,6 @@
 using System;
 using Basket2.Model.Licencies;
+using JetBrains.Annotations;
 
 namespace Basket2.ViewModel
 {

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Basket2.Biblio;
 using Basket2.Model;
 using Basket2.Model.Licencies;
-using Basket2.UserControls;
 
 namespace Basket2.ViewModel
 {

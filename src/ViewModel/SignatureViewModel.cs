@@ -6,7 +6,6 @@ using Basket2.Biblio;
 using Basket2.Model;
 using Basket2.Model.Evenements;
 using Basket2.Model.Licencies;
-using Basket2.Model.Periodes;
 using Basket2.Properties;
 
 namespace Basket2.ViewModel

@@ -3,7 +3,6 @@ using Basket2.Model;
 using Basket2.Model.Evenements;
 using Basket2.Properties;
 using Basket2.View;
-using Basket2.View.UserControls;
 using System;
 using System.Windows.Controls;
 using System.Windows.Input;

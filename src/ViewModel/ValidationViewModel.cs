@@ -1,7 +1,6 @@
 using Basket2.Biblio;
 using Basket2.Model;
 using Basket2.Model.Evenements;
-using Basket2.View.UserControls;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;

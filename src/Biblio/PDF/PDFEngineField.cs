@@ -10,7 +10,6 @@ using System.IO;
 
 using System.Windows;
 using System.Windows.Input;
-using Basket2.PDF.Generator;
 using System.Reflection;
 using iTextSharp;
 

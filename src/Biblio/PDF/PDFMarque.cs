@@ -66,7 +66,7 @@ namespace Basket2.Biblio.PDF {
             return tempFile;
         }
 
-        public static void genere(dataFDM data, Stream stream, PDFLogger logger)
+        public static void genere(dataFDM data, System.IO.Stream stream, PDFLogger logger)
         {
             // init runs whenever any of the tables is still null, and it rebuilds all four.
             if (textes == null || pages == null || onField == null || onTag == null)

@@ -2,8 +2,6 @@ using Basket2.Import.Model;
 using Basket2.Modules.Utils;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Patagames.Pdf.Enums;
-using Patagames.Pdf.Net;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,7 +41,7 @@ namespace Basket2.Biblio.PDF
         }
 
         // method which generates pdf to the given stream from a given data object
-        public static void genere(dataFDM data, Stream stream, Modules.PDF.Generator.PDFLogger logger)
+        public static void genere(dataFDM data, System.IO.Stream stream, Modules.PDF.Generator.PDFLogger logger)
         {
             if (pages == null || onField == null || onTag == null)
             {

@@ -47,7 +47,7 @@ namespace Basket2.Biblio.PDF
             return ls;
         }
 
-        public static void genere(dataFDM data, Stream stream)
+        public static void genere(dataFDM data, System.IO.Stream stream)
         {
             genere(data, stream, getCompleteList(data), null);
         }
@@ -65,7 +65,7 @@ namespace Basket2.Biblio.PDF
             }
             return outPath;
         }
-        public static void genere(dataFDM data, Stream stream, List<KeyValuePair<char, uint>> elements, PDFLogger logger)
+        public static void genere(dataFDM data, System.IO.Stream stream, List<KeyValuePair<char, uint>> elements, PDFLogger logger)
         {
             // The templates and handlers are built on the first call and reused afterwards.
             if (pages == null || onField == null || onTag == null)

@@ -4,7 +4,6 @@ using Basket2.Modules.PDF.Generator;
 using Basket2.Modules.Utils;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Patagames.Pdf.Net;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +59,7 @@ namespace Basket2.Biblio.PDF
             return tempPath;
         }
 
-        public static void genere(dataFDM data, Stream stream, PDFLogger logger)
+        public static void genere(dataFDM data, System.IO.Stream stream, PDFLogger logger)
         {
             // Built lazily on first use. The pages are created last because their engines are
             // given the two handler tables.

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
-using Basket2.Model.Common;
 using Basket2.Biblio;
 
 namespace Basket2.Import.Model {

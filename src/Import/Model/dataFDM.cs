@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Basket2.Model.Export;
 using System.IO;
 using System.Xml.Schema;
 using Basket2.Model;
 using Basket2.Model.Licencies;
 using Basket2.Model.Evenements;
-using Basket2.Model.Phase;
 using Basket2.Model.Statistiques;
 
 

@@ -5,10 +5,8 @@ namespace Basket2.Import.Model {
     using System.Reflection;
     using iTextSharp.text;
     using System;
-    using Basket2.DataSaisie;
-    using System.Windows;
-    using Basket2.Export;
-    using Basket2.Model;
+        using System.Windows;
+        using Basket2.Model;
     using System.Xml;
 
     /// <remarks/>

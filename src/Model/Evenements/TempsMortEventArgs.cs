@@ -1,5 +1,4 @@
 using System;
-using Basket2.Model.Enstats;
 using Basket2.Model.Exceptions;
 
 namespace Basket2.Model.Evenements
