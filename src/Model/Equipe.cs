@@ -244,7 +244,7 @@ namespace Basket2.Model
             Entraineurs.Add(e);
             e.SetEquipe(this);
 
-            if (e.Fonction == TypeFonctionEntraineur.EntraineurEC)
+            if (e.Fonction == TypeFonctionEntraineur.EntraineurPrincipal)
                 EntraineurEnPoste = e;
 
             if (EntraineurAddedToEquipe != null)
@@ -499,7 +499,7 @@ namespace Basket2.Model
 				}
 
 				//--[ comptage des surclassements
-				if (j.Surclassement != TypeRencontre.aucun)
+				if (j.Surclassement != TypeSurclassement.None)
 				{
 					// Keys are the lower-case enum names. Licence type keys keep their original
 					// case, so two spellings count separately.
@@ -758,9 +758,9 @@ namespace Basket2.Model
 		{
 			switch (evtAJ.Type)
 			{
-				// Only throw-ins after a foul or a violation count as a possession.
-				case TypeEvtActionJeu.RemiseFaute:
-				case TypeEvtActionJeu.RemiseViolation:
+				// Only offensive and defensive rebounds count as a possession.
+				case TypeEvtActionJeu.RebondOffensif:
+				case TypeEvtActionJeu.RebondDefensif:
 					EvtPossession(new PossessionEventArgs(evtAJ));
 					break;
 				default:

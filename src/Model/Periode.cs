@@ -174,7 +174,7 @@ namespace Basket2.Model
         {
             switch(p)
             {
-                case TypePhaseRencontre.Preparation :
+                case TypePhaseRencontre.SaisieAdministrative :
                 case TypePhaseRencontre.AvantMatch :
                     return 0;
                 case TypePhaseRencontre.ApresMatch :
@@ -207,10 +207,10 @@ namespace Basket2.Model
         public iTextSharp.text.BaseColor getColor()
         {
             if (this.IsProlongation)
-                return iTextSharp.text.BaseColor.BLACK;
+                return iTextSharp.text.BaseColor.Black;
             if (Numero % 2 != 0)
-                return iTextSharp.text.BaseColor.RED;
-            return iTextSharp.text.BaseColor.BLACK;
+                return iTextSharp.text.BaseColor.Red;
+            return iTextSharp.text.BaseColor.Black;
         }
 
         /// <summary>
@@ -219,10 +219,10 @@ namespace Basket2.Model
         public static iTextSharp.text.BaseColor getColor(int i, int nbPeriodes)
         {            
             if (i > nbPeriodes)
-                return iTextSharp.text.BaseColor.BLACK;
+                return iTextSharp.text.BaseColor.Black;
             if (i % 2 != 0)
-                return iTextSharp.text.BaseColor.RED;
-            return iTextSharp.text.BaseColor.BLACK;
+                return iTextSharp.text.BaseColor.Red;
+            return iTextSharp.text.BaseColor.Black;
         }
 
         public static bool operator <(Periode p1, Periode p2)

@@ -200,11 +200,11 @@ namespace Basket2.Model {
 				// Pattern: "yyyy-MM-dd_<categorie≤6>_<championnat≤6>_<A≤15>-<B≤15>", cleaned for
 				// use as a path. Renaming a team or changing the rules after a save points to a
 				// different folder.
-				return Utils.CleanPath(DateRencontre.ToString("yyyy-MM-dd")
-				                       + "_" + Utils.MaxLength(Reglement.informations.categorie.id, 6)
-				                       + "_" + Utils.MaxLength(Reglement.informations.championnat.Value.ToString(), 6)
-				                       + "_" + Utils.MaxLength(EquipeA.Nom, 15)
-				                       + "-" + Utils.MaxLength(EquipeB.Nom, 15));
+				return Biblio.Utils.CleanPath(DateRencontre.ToString("yyyy-MM-dd")
+				                       + "_" + Biblio.Utils.MaxLength(Reglement.informations.categorie.id, 6)
+				                       + "_" + Biblio.Utils.MaxLength(Reglement.informations.championnat.Value.ToString(), 6)
+				                       + "_" + Biblio.Utils.MaxLength(EquipeA.Nom, 15)
+				                       + "-" + Biblio.Utils.MaxLength(EquipeB.Nom, 15));
 			}
 		}
 
@@ -221,21 +221,21 @@ namespace Basket2.Model {
 				if (IsRencontreImportee) {
 					parties = new string[] {
 						DateRencontre.ToString("yyyy-MM-dd"),
-						Utils.MaxLength(Reglement.informations.championnat.Value.Replace("_reg", ""), 10),
-						Utils.MaxLength(EquipeA.Nom, 15),
-						Utils.MaxLength(EquipeB.Nom, 15)
+						Biblio.Utils.MaxLength(Reglement.informations.championnat.Value.Replace("_reg", ""), 10),
+						Biblio.Utils.MaxLength(EquipeA.Nom, 15),
+						Biblio.Utils.MaxLength(EquipeB.Nom, 15)
 					};
 				}
 				else {
 					parties = new string[] {
 						DateRencontre.ToString("yyyy-MM-dd"),
 						"MANU",
-						Utils.MaxLength(Reglement.informations.championnat.Value.Replace("_reg", ""), 10),
-						Utils.MaxLength(EquipeA.Nom, 15),
-						Utils.MaxLength(EquipeB.Nom, 15)
+						Biblio.Utils.MaxLength(Reglement.informations.championnat.Value.Replace("_reg", ""), 10),
+						Biblio.Utils.MaxLength(EquipeA.Nom, 15),
+						Biblio.Utils.MaxLength(EquipeB.Nom, 15)
 					};
 				}
-				return Utils.CleanPath2(string.Join("_", parties));
+				return Biblio.Utils.CleanPath2(string.Join("_", parties));
 			}
 		}
 
@@ -600,8 +600,8 @@ namespace Basket2.Model {
 		private void setReglementFromConfiguration() {
 			var r = new Reglement();
 			r.informations = InformationsReglement.copy(Configuration.getInstance().informationsParDefaut);
-			r.regles = Configuration.getInstance().reglementParDefaut.Clone() as RegleDuJeu;
-			r.options = Configuration.getInstance().reglementConfiguration.Clone() as RegleDuJeuOption;
+			r.regles = Configuration.getInstance().reglementParDefaut.Clone() as Regles;
+			r.options = Configuration.getInstance().reglementConfiguration.Clone() as CustomizationReglement;
 			Reglement = r;
 			if (EquipeA != null) {
 				EquipeA.Reglement = r;
@@ -1402,7 +1402,7 @@ namespace Basket2.Model {
 			TimeSpan tpsTotal = TempsJeuCumule;
 			DateTime t = DateTime.Now;
 			string s = PhaseRencontre == TypePhaseRencontre.Match ? $"{tpsTotal.Minutes}min{tpsTotal.Seconds:D2}s" : $"{t.Hour}h{t.Minute:D2}";
-			Backup.SerializeRencontre(this, path);
+			Modules.Backup.Backup.SerializeRencontre(this, path);
 			DateDerniereSauvegarde = s;
 			OnPropertyChanged(nameof(DateDerniereSauvegarde));
 			if (SauvegardeEffectuee != null)

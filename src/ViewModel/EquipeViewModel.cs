@@ -1,5 +1,4 @@
 using Basket2.Biblio;
-using Basket2.Import.Model;
 using Basket2.Model;
 using Basket2.Model.Evenements;
 using Basket2.Model.Licencies;

@@ -123,7 +123,7 @@ namespace Basket2.Biblio.PDF
         }
 
         public void putText(string t) {
-            putText(t, BaseColor.BLACK, true);
+            putText(t, BaseColor.Black, true);
         }
         public void putText(string t, BaseColor color, bool maj) {
             // Null draws nothing, not even the white background; an empty string still goes
@@ -135,14 +135,14 @@ namespace Basket2.Biblio.PDF
             // failing.
             if (tp == null) {
                 tp = PDFEngineTextProfile.get("default");
-                color = BaseColor.RED;
+                color = BaseColor.Red;
                 t = "ERROR";
                 Console.WriteLine("Impossible de trouver le profil de texte "+profile);
             }
 
             if ((tp.flags & PDFEngineTextProfile.WHITE_BACKGROUND) > 0)
             {
-                rect(BaseColor.WHITE);
+                rect(BaseColor.White);
             }
 
             if (logger != null)
@@ -200,7 +200,7 @@ namespace Basket2.Biblio.PDF
                 // sides before the denser text is drawn.
                 if (t2 > 1 && nbLines > 1)
                 {
-                    rect(BaseColor.WHITE,2,10,2,2);
+                    rect(BaseColor.White,2,10,2,2);
                 }
 
                 // A new column is built because the simulated one consumed its content. It reuses
@@ -243,7 +243,7 @@ namespace Basket2.Biblio.PDF
         }
 
         public void ligne() {
-            ligne(BaseColor.BLACK, 0, 0);
+            ligne(BaseColor.Black, 0, 0);
         }
         public void ligne(BaseColor color)
         {
@@ -380,7 +380,7 @@ namespace Basket2.Biblio.PDF
 
         internal void coordonnees(string coordonnees, bool big)
         {
-            this.cb.SetColorFill(BaseColor.BLACK);
+            this.cb.SetColorFill(BaseColor.Black);
             // The first line is larger, and lines stack up from the bottom edge. Example, big with
             // 3 lines: baselines at y - h + 27, + 13 and + 3.
             string[] lines = Utils.getLines(coordonnees);
@@ -493,7 +493,7 @@ namespace Basket2.Biblio.PDF
 
             if (signature.refus)
             {
-                this.cb.SetColorFill(BaseColor.BLACK);
+                this.cb.SetColorFill(BaseColor.Black);
                 this.cb.SetFontAndSize(font, 10);
                 this.cb.BeginText();
                 this.cb.ShowTextAligned(PdfContentByte.ALIGN_CENTER, "REFUS", x + w / 2, y - (h + 10) / 2 + 1, 0);
@@ -502,7 +502,7 @@ namespace Basket2.Biblio.PDF
             }
             if (signature.code != null)
             {
-                this.cb.SetColorFill(BaseColor.BLACK);
+                this.cb.SetColorFill(BaseColor.Black);
                 if (h > 50)
                 {
                     this.cb.SetFontAndSize(font, 7);
@@ -526,7 +526,7 @@ namespace Basket2.Biblio.PDF
             {
                 float margin = 2.0f;
                 // On détermine de le rectangle guide que l'on va utiliser pour uniformiser la signature
-                this.cb.SetColorStroke(BaseColor.BLACK);
+                this.cb.SetColorStroke(BaseColor.Black);
                 // Bounding box of all strokes together, so the signature is scaled as a whole.
                 Rect r = strokeCollection[0].GetBounds();
                 foreach (Stroke s in strokeCollection)
@@ -574,12 +574,12 @@ namespace Basket2.Biblio.PDF
 
         internal void title(string type, string championnat)
         {
-            this.cb.SetColorFill(BaseColor.BLACK);
+            this.cb.SetColorFill(BaseColor.Black);
             // Two passes: the first simulates to measure the text height hb, the second draws it
             // centred vertically, nudged 3 up.
-            Paragraph p1 = new Paragraph(12, type.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, BaseFont.CP1250, 9, iTextSharp.text.Font.NORMAL, BaseColor.BLACK));
+            Paragraph p1 = new Paragraph(12, type.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, BaseFont.CP1250, 9, iTextSharp.text.Font.NORMAL, BaseColor.Black));
             p1.Alignment = PdfContentByte.ALIGN_CENTER;
-            Paragraph p2 = new Paragraph(12, championnat.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, BaseFont.CP1250, 9, iTextSharp.text.Font.BOLD, BaseColor.BLACK));
+            Paragraph p2 = new Paragraph(12, championnat.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, BaseFont.CP1250, 9, iTextSharp.text.Font.BOLD, BaseColor.Black));
             p2.Alignment = PdfContentByte.ALIGN_CENTER;
 
             ColumnText ct = new ColumnText(cb);
@@ -681,13 +681,13 @@ namespace Basket2.Biblio.PDF
             if (points != null)
             {
                 this.cb.SetLineWidth(1.5f);
-                this.cb.SetColorStroke(BaseColor.BLACK);
+                this.cb.SetColorStroke(BaseColor.Black);
                 foreach (dataFDMEquipePoints data in points)
                 {
                     // Only shots in the attacked half are drawn: posX >= 425 when attacking
                     // Droite, posX <= 425 when attacking Gauche. All others are only counted in
                     // nbByY.
-                    if (data.sensAttaque == sensAttaque.Droite && data.posX >= 2*longueur/4)
+                    if (data.sensAttaque == sensAttaque.Droit && data.posX >= 2*longueur/4)
                     {
                         float py = x + data.posY * w / largeur;
                         // A half-length fills the full height. Attacking Droite, posX = 850 maps

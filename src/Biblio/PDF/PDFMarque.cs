@@ -207,10 +207,10 @@ namespace Basket2.Biblio.PDF {
         private static void utilsSetFaute(PDFEngineField f, int col, int line, PDFMarqueContext c, dataFDMFaute[][] fauteMatrix) {
             if (fauteMatrix[line].Length > col && fauteMatrix[line][col] != null) {
                 f.faute(fauteMatrix[line][col].type.ToString(), dataFDMFaute.reparationToLetter(fauteMatrix[line][col].reparation), c.rencontre.getPeriodeColor(Math.Max(1, (int)fauteMatrix[line][col].periode)), col < 5);
-                f.lineAround(computeLineBetween(col, line, col, line-1, fauteMatrix, c), computeLineBetween(col, line, col+1, line, fauteMatrix, c), computeLineBetween(col, line, col, line+1, fauteMatrix, c), false, BaseColor.BLACK);
+                f.lineAround(computeLineBetween(col, line, col, line-1, fauteMatrix, c), computeLineBetween(col, line, col+1, line, fauteMatrix, c), computeLineBetween(col, line, col, line+1, fauteMatrix, c), false, BaseColor.Black);
             }
             else if (col<5 && c.periodeActuelle >= Periode.NUMERO_MAX) {
-                f.ligne(BaseColor.BLACK);
+                f.ligne(BaseColor.Black);
             }
         }
 
@@ -470,9 +470,9 @@ namespace Basket2.Biblio.PDF {
                     // A starter is crossed in black and circled in red once the game has started.
                     // Other players are crossed in the colour of the period they entered.
                     if (c.joueur.isDepart) {
-                        f.croixSquare(2, BaseColor.BLACK);
+                        f.croixSquare(2, BaseColor.Black);
                         if (c.periodeActuelle > 0) {
-                            f.entourerForceRound(BaseColor.RED);
+                            f.entourerForceRound(BaseColor.Red);
                         }
                     }
                     else if (c.joueur.periodeEnJeuSpecified) {
@@ -597,7 +597,7 @@ namespace Basket2.Biblio.PDF {
                     // fields beyond the match format, for example 3 and 4 in a two-period game,
                     // get a black diagonal.
                     if (f.nb1 < 5 && f.nb1 > c.rencontre.periodesPremiereMT + c.rencontre.periodesSecondeMT) {
-                        f.diagonale(BaseColor.BLACK);
+                        f.diagonale(BaseColor.Black);
                         return true;
                     }
                     // A period still in progress or not yet reached is left blank.
@@ -648,7 +648,7 @@ namespace Basket2.Biblio.PDF {
                         if (c.officiel != null) {
                             f.signature(c.officiel.signatureFinMatch);
                         } else if (c.periodeActuelle >= Periode.NUMERO_MAX){
-                            f.barer(BaseColor.BLACK);
+                            f.barer(BaseColor.Black);
                         }
                         return true;
                     }
@@ -685,7 +685,7 @@ namespace Basket2.Biblio.PDF {
                         barColor = c.periodeActuelle > c.rencontre.periodesPremiereMT+c.rencontre.periodesSecondeMT ? c.rencontre.getPeriodeColor((int)(c.rencontre.periodesPremiereMT+c.rencontre.periodesSecondeMT)) : null;
                     } else {
                         timeouts = c.equipe.tempsMorts.Where(tm => tm.periode > c.rencontre.periodesPremiereMT+c.rencontre.periodesSecondeMT).ToArray();
-                        barColor = c.periodeActuelle >= Periode.NUMERO_MAX ? BaseColor.BLACK : null;
+                        barColor = c.periodeActuelle >= Periode.NUMERO_MAX ? BaseColor.Black : null;
                     }
                     // One timeout record can fill several boxes through tm.count. Boxes the record
                     // passes over get a double line, and the box where the running total reaches
@@ -739,7 +739,7 @@ namespace Basket2.Biblio.PDF {
                     if (signature != null) {
                         f.signature(signature);
                     } else if (c.periodeActuelle >= Periode.NUMERO_MAX) {
-                        f.barer(BaseColor.BLACK);
+                        f.barer(BaseColor.Black);
                     }
 
                     return true;
@@ -754,11 +754,11 @@ namespace Basket2.Biblio.PDF {
                     BaseColor barColor;
                     bool drawBar;
                     if (f.nb1 == c.rencontre.periodesPremiereMT+c.rencontre.periodesSecondeMT) {
-                        barColor = BaseColor.BLACK;
+                        barColor = BaseColor.Black;
                         drawBar = c.periodeActuelle >= Periode.NUMERO_MAX;
                         fouls = c.equipe.fautesEquipe.Where(faute => faute.periode >= f.nb1).ToArray();
                     } else if (f.nb1 > c.rencontre.periodesPremiereMT+c.rencontre.periodesSecondeMT) {
-                        barColor = BaseColor.BLACK;
+                        barColor = BaseColor.Black;
                         drawBar = c.periodeActuelle >= Periode.NUMERO_MAX;
                         fouls = new dataFDMEquipeFaute[0];
                     }
@@ -789,7 +789,7 @@ namespace Basket2.Biblio.PDF {
                     // An unused block on a finished match gets a diagonal. Reserves, claims and
                     // incidents below follow the same rule.
                     if (f.name == "block" && c.periodeActuelle >= Periode.NUMERO_MAX && c.faute == null) {
-                        f.diagonale(BaseColor.BLACK);
+                        f.diagonale(BaseColor.Black);
                     }
                     // This returns true when there is no foul for this block, or for the block
                     // field itself.
@@ -822,13 +822,13 @@ namespace Basket2.Biblio.PDF {
                 }},
                 {"rencontre.fautes.block", (path, f, c) =>
                 {
-                    f.diagonale(BaseColor.BLACK);
+                    f.diagonale(BaseColor.Black);
                     return true;
                 }},
                 {"rencontre.reserves", (path, f, c) =>
                 {
                     if (f.name == "block" && c.periodeActuelle >= Periode.NUMERO_MAX && c.reserve == null) {
-                        f.diagonale(BaseColor.BLACK);
+                        f.diagonale(BaseColor.Black);
                     }
                     return c.reserve == null || f.name == "block";
                 }},
@@ -937,7 +937,7 @@ namespace Basket2.Biblio.PDF {
                 {"rencontre.reclamations", (path, f, c) =>
                 {
                     if (f.name == "block" && c.periodeActuelle >= Periode.NUMERO_MAX && c.reclamation == null) {
-                        f.diagonale(BaseColor.BLACK);
+                        f.diagonale(BaseColor.Black);
                     }
                     return c.reclamation == null || f.name == "block";
                 }},
@@ -1000,7 +1000,7 @@ namespace Basket2.Biblio.PDF {
                 {"rencontre.incidents", (path, f, c) =>
                 {
                     if (f.name == "block" && c.periodeActuelle >= Periode.NUMERO_MAX && c.incident == null) {
-                        f.diagonale(BaseColor.BLACK);
+                        f.diagonale(BaseColor.Black);
                     }
                     return c.incident == null || f.name == "block";
                 }},
@@ -1069,7 +1069,7 @@ namespace Basket2.Biblio.PDF {
                 {"rencontre.version", (path, f, c) =>
                 {
                     if (c.rencontre.version != null) {
-                        f.putText("e-Marque "+c.rencontre.version, BaseColor.BLACK, false);
+                        f.putText("e-Marque "+c.rencontre.version, BaseColor.Black, false);
                     }
                     return true;
                 }}

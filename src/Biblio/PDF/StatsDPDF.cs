@@ -143,7 +143,7 @@ namespace Basket2.Biblio.PDF
                     // A null list means nb1 matched no range, and that court is crossed out. A
                     // period with no shots gives an empty list and is not crossed out.
                     if(points == null)
-                        f.diagonale(BaseColor.BLACK);
+                        f.diagonale(BaseColor.Black);
                     return true;
                 } },
                 { "rencontre.fiabilite"      , (path,f,c) => {

@@ -134,7 +134,7 @@ namespace Basket2.Biblio.PDF
                 }},
                 {"rencontre.version", (path, f, c) => {
                     if (c.rencontre.version != null)
-                        f.putText("e-Marque " + c.rencontre.version, BaseColor.BLACK, false);
+                        f.putText("e-Marque " + c.rencontre.version, BaseColor.Black, false);
 
                     return true;
                 }},
@@ -209,7 +209,7 @@ namespace Basket2.Biblio.PDF
                         if (c.equipeNum == 0)
                             f.ligne();
                         else
-                            f.ligne(BaseColor.BLACK, 2, 3);
+                            f.ligne(BaseColor.Black, 2, 3);
                     }
                     return true;
                 }},
@@ -224,7 +224,7 @@ namespace Basket2.Biblio.PDF
                 }},
                 {"rencontre.equipe.joueur.cinqDepart", (path, f, c) => {
                     if (c.joueur.isDepart)
-                        f.croixSquare(2, BaseColor.BLACK);
+                        f.croixSquare(2, BaseColor.Black);
                     return true;
                 }},
                 {"rencontre.equipe.joueur.temps", (path, f, c) => {
@@ -360,7 +360,7 @@ namespace Basket2.Biblio.PDF
                 {"rencontre.hider", (path, f, c) => {
                     // Paints white over the template area whose figures depend on reliable times.
                     if (c.rencontre.tempsFiables == false) {
-                        f.rect(BaseColor.WHITE);
+                        f.rect(BaseColor.White);
                     }
                     return true;
                 }},

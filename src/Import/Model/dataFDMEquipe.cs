@@ -60,7 +60,7 @@ namespace Basket2.Import.Model {
                     periode = (uint)t.Periode.getRawNumero(t.Phase),
                     posX = t.Position.X,
                     posY = t.Position.Y,
-                    sensAttaque = e.SensAttaqueDroite(t.Periode) ? sensAttaque.D : sensAttaque.G,
+                    sensAttaque = e.SensAttaqueDroite(t.Periode) ? sensAttaque.Droit : sensAttaque.Gauche,
                     temps = System.Xml.XmlConvert.ToString(t.TpsJeu),
                     idJoueur = c.getIdOfJoueur(t.Joueur)
                 }).ToArray<dataFDMEquipePoints>();

@@ -89,7 +89,7 @@ namespace Basket2.Import.Model {
             result.prenom = j.Prenom;
             result.statistiques = dataFDMStatistiques.create(j.Stats, currentTime);
             result.id = c.getIdOfJoueur(j);
-            if (j.Surclassement != Basket2.Model.Surclassement.aucun) {
+            if (j.Surclassement != TypeSurclassement.None) {
                 result.surclassementSpecified = true;
                 result.surclassement = dataFDM.getSurclassement(j.Surclassement);
             } else {

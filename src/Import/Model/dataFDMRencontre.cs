@@ -90,9 +90,9 @@ namespace Basket2.Import.Model {
             rencontre.tempsJeu = XmlConvert.ToString(tempsJeu);
             rencontre.typePerteSpecified = r.hasPerte;
             if (rencontre.typePerteSpecified) {
-                rencontre.typePerte = r.typePerte == Perte.PerteTeam
-                    ? TypePerte.Équipe
-                    : TypePerte.Individuelle;
+                rencontre.typePerte = r.typePerte == TypePerteRencontre.ParDefaut
+                    ? TypePerte.ParDefault
+                    : TypePerte.ParForfait;
             }
             var fbiTag = r.FbiTag;
             if (fbiTag != null) {
@@ -122,9 +122,9 @@ namespace Basket2.Import.Model {
 
         internal BaseColor getPeriodeColor(int p) {
             // Noir pour les rénés
-            if (p > periodesPremiereMT + periodesSecondeMT) return BaseColor.BLACK;
-            if (p%2 != 0) return BaseColor.RED;
-            return BaseColor.BLACK;
+            if (p > periodesPremiereMT + periodesSecondeMT) return BaseColor.Black;
+            if (p%2 != 0) return BaseColor.Red;
+            return BaseColor.Black;
         }
 
         internal bool hasCloture(int p1, int p2) {

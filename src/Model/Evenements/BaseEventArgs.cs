@@ -208,7 +208,7 @@ namespace Basket2.Model.Evenements
             evt.tempsJeu = XmlConvert.ToString(TpsJeu); //durées
             evt.heure = Heure;
             evt.equipeSpecified = Equipe != null;
-            evt.equipe = (Equipe == Rencontre.EquipeA) ? EquipeAB.A : EquipeAB.B;
+            evt.equipe = (Equipe == Rencontre.EquipeA) ? Import.Model.EquipeAB.A : Import.Model.EquipeAB.B;
         }
 
         #endregion

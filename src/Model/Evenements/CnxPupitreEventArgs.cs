@@ -8,7 +8,7 @@ namespace Basket2.Model.Evenements
         public TypeEvtCnxPupitre Type { get; private set; }
 
         public CnxPupitreEventArgs(Rencontre r, TypeEvtCnxPupitre t)
-            : base(r)
+            : base(r, null)
         {
             Type = t;
         }

@@ -15,7 +15,7 @@ namespace Basket2.Model.Evenements
         {
             get
             {
-                return (Rencontre.PhaseRencontre == TypePhaseRencontre.Test ||
+                return (Rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative ||
 Rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch || Rencontre.PhaseRencontre == TypePhaseRencontre.Match);
             }
         }

@@ -58,7 +58,7 @@ namespace Basket2.Model.Evenements
                     }
                 } else if (d is Entraineur)
                 {
-                    if ((d as Entraineur).Fonction == TypeFonctionEncadrant.Entraineur)
+                    if ((d as Entraineur).Fonction == TypeFonctionEntraineur.EntraineurPrincipal)
                     {
                         TypeDeposant = TypeDeposant.EntA;
                     } else
@@ -83,7 +83,7 @@ namespace Basket2.Model.Evenements
                     }
                 } else if (d is Entraineur)
                 {
-                    if ((d as Entraineur).Fonction == TypeFonctionEncadrant.Entraineur)
+                    if ((d as Entraineur).Fonction == TypeFonctionEntraineur.EntraineurPrincipal)
                     {
                         TypeDeposant = TypeDeposant.EntB;
                     } else

@@ -302,8 +302,8 @@ namespace Basket2.Model.Licencies
         }
         private string ValiderFonction()
         {
-            // Indefini is the only function rejected.
-            if (Fonction == TypeFonctionEncadrant.Indefini)
+            // NonRenseigne is the only function rejected.
+            if (Fonction == TypeFonctionEncadrant.NonRenseigne)
             {
                 return Strings.EncadrantEquipe_Erreur_AbsenceFonction;
             }

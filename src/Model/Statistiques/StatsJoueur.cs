@@ -109,10 +109,10 @@ namespace Basket2.Model.Statistiques
 
         private void OnEvtSortieDeJeu(BaseEventArgs evt)
         {
-            // Leaving before the match, or in an undefined phase, clears the first-entry period so
+            // Leaving before the match, or during the administrative entry, clears the first-entry period so
             // the player cannot count as a starter, and no time is banked. The running clock stops
             // in every case.
-            if (evt.Phase == TypePhaseRencontre.AvantMatch || evt.Phase == TypePhaseRencontre.Indefinie)
+            if (evt.Phase == TypePhaseRencontre.AvantMatch || evt.Phase == TypePhaseRencontre.SaisieAdministrative)
                 PeriodeFirstEntrance = null;
             else if (_hasTimeLastEntrance)
                 _tempsTotal += evt.TpsJeu - _timeLastEntrance;
@@ -219,7 +219,7 @@ namespace Basket2.Model.Statistiques
             }
             else if (e is EntreeSortieTerrainEventArgs)
             {
-                if ((e as EntreeSortieTerrainEventArgs).Joueur == j && (e as EntreeSortieTerrainEventArgs).Type == TypeAction.Entree)
+                if ((e as EntreeSortieTerrainEventArgs).Joueur == j && (e as EntreeSortieTerrainEventArgs).Type == TypeEvtEntreeSortieTerrain.Entree)
                     DefaireEvtEntreeEnJeu(sender, e as EntreeSortieTerrainEventArgs);
             }
             else if (e is ConfirmationEntreesJeuEventArgs)

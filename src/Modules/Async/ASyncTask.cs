@@ -34,7 +34,7 @@ namespace Basket2.Modules.Async {
 		/// <param name="resp">au succes</param>
 		/// <param name="error">en cas d'erreur</param>
 		/// <param name="status">pour le statut</param>
-		public void setCallbacks(Action<ASyncTask<ReturnType>, ReturnType> resp, Action<ASyncTask<ReturnType>, Exception> error, Action<ASyncTask<ReturnType>, int, String> status) {
+		public void setCallbacks(Action<ASyncTask<ReturnType>, ReturnType> resp, Action<ASyncTask<ReturnType>, Exception> error, Action<ASyncTask<ReturnType>, int, String> status = null) {
 			// Callbacks set after start() miss any status updates sent before this call.
 			lock (this) {
 				this.responseCallback = resp;

@@ -29,11 +29,11 @@ namespace Basket2.Modules.PDF.Generator
 
         internal static string ToString(BaseColor color)
         {
-            if (color == BaseColor.BLACK)
+            if (color == BaseColor.Black)
             {
                 return "BLACK";
             }
-            else if (color == BaseColor.RED)
+            else if (color == BaseColor.Red)
             {
                 return "RED";
             }
