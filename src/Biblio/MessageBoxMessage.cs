@@ -19,7 +19,7 @@ namespace Basket2.Biblio
         {
         }
 
-        public MessageBoxMessage(string message, string checkboxCaption, Action<bool> action, MessageBoxButton button)
+        public MessageBoxMessage(string message, string checkboxCaption, Action<bool> action, MessageBoxButton button = MessageBoxButton.YesNo)
         {
             Message = message;
             CheckboxCaption = checkboxCaption;

@@ -33,8 +33,13 @@ namespace Basket2.Model
         Violet
     }
 
+    /// <summary>
+    /// NonDuree comes first, so an unset value means no loss type has been chosen.
+    /// </summary>
     internal enum TypePerteRencontre
     {
+        NonDuree,
+
         [Description("Par défaut")]
         ParDefaut,
 

@@ -3,6 +3,7 @@ using Basket2.Import.Model;
 using Basket2.Model;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
+using EquipeAB = Basket2.Model.EquipeAB;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -116,7 +117,7 @@ namespace Basket2.ViewModel
         {
             get
             {
-                return _isNew || _rencontre.PhaseRencontre == TypePhaseRencontre.DebutPeriode 
+                return _isNew || _rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative 
                     || _rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch;
             }
         }
@@ -310,7 +311,7 @@ namespace Basket2.ViewModel
                     {
                         // The event is raised while Capitaine still points at this player, and the
                         // team's captain is cleared just after.
-                        _equipe.EvtModifierMembreEquipe(_joueur.TypeLicencieToString() + " n'est plus capitaine d'équipe");
+                        _equipe.EvtModifierMembreEquipe(_joueur.TypeLicencieToString(true, true, false) + " n'est plus capitaine d'équipe");
                         _equipe.Capitaine = null;
                         _modifOk = true;
                         Mediator.Instance.SendMessage(Strings.NouvellePersonneCancel);
@@ -322,11 +323,11 @@ namespace Basket2.ViewModel
                     Mediator.Instance.SendMessage(Strings.NouvellePersonneCancel);
                 }
 
-                // A shirt change is logged in every phase except DebutPeriode, and the message
-                // names the player from the snapshot.
-                if (_rencontre.PhaseRencontre != TypePhaseRencontre.DebutPeriode && _joueur.NumMaillot != _joueurTmp.NumMaillot)
+                // A shirt change is logged in every phase except the administrative entry, and the
+                // message names the player from the snapshot.
+                if (_rencontre.PhaseRencontre != TypePhaseRencontre.SaisieAdministrative && _joueur.NumMaillot != _joueurTmp.NumMaillot)
                 {
-                    _joueur.Equipe.EvtModifierMembreEquipe(_joueurTmp.TypeLicencieToString() + " porte maintenant le numéro de maillot : " + _joueur.NumMaillot);
+                    _joueur.Equipe.EvtModifierMembreEquipe(_joueurTmp.TypeLicencieToString(true, true, false) + " porte maintenant le numéro de maillot : " + _joueur.NumMaillot);
                 }
             }
             // The lists refresh and the match is saved on every Save call, also when a warning
@@ -419,13 +420,13 @@ namespace Basket2.ViewModel
             {
                 switch (ll.surclassement)
                 {
-                    case Surclassement.Departemental:
+                    case Import.Model.Surclassement.Departemental:
                         Surclassement = TypeSurclassement.D;
                         break;
-                    case Surclassement.Regional:
+                    case Import.Model.Surclassement.Regional:
                         Surclassement = TypeSurclassement.R;
                         break;
-                    case Surclassement.National:
+                    case Import.Model.Surclassement.National:
                         Surclassement = TypeSurclassement.N;
                         break;
                     default:
@@ -451,10 +452,10 @@ namespace Basket2.ViewModel
 
         /// <summary>
         /// Searching the licence lists is offered only for additions, and only before the match or
-        /// at the start of a period.
+        /// during the administrative entry.
         /// </summary>
         protected override bool CanRechercher => (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch ||
-                _rencontre.PhaseRencontre == TypePhaseRencontre.DebutPeriode) &&
+                _rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative) &&
                 TypeFenetre == TypeFenetre.Ajout;
 
         protected override bool CanSave

@@ -143,7 +143,7 @@ namespace Basket2.ViewModel
                         return !_signature.AttenteSignature();
                     case Modality.Can:
                         return true;
-                    case Modality.Forbidden:
+                    case Modality.Cannot:
                         return true;
                     default:
                         return false;

@@ -148,10 +148,11 @@ namespace Basket2.ViewModel
                 {
                     liste.Add(e);
                 }
-                liste.Add(new Autre());
+                Autre autre = new Autre();
+                liste.Add(autre);
                 EquipeList = new ChoixPersonneViewModel(_rencontre, liste, "",
                     (MembreEquipe m) => { _membreSelected = m; },
-                    forcerAutreEn_default:true);
+                    true, autre);
             }
             else
             {

@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Windows.Input;
 using Basket2.Biblio;
+using Basket2.Model;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
 using JetBrains.Annotations;
@@ -123,7 +124,7 @@ namespace Basket2.ViewModel
         {
             // Deletion always asks first. RequestDelete is raised only from the Yes answer.
             Mediator.Instance.SendMessage(Strings.YesNoMessageBox,
-                new MessageBoxMessage("Voulez vous supprimer " + _encadrant.TypeLicencieToString() + " ?",
+                new MessageBoxMessage("Voulez vous supprimer " + _encadrant.TypeLicencieToString(true, false, false) + " ?",
                 ValiderOnRequestDelete));
         }
 

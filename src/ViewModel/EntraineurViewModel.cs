@@ -29,11 +29,11 @@ namespace Basket2.ViewModel
         }
 
         /// <summary>
-        /// Any function other than Entraineur is shown as "Entraineur Adjoint".
+        /// Any function other than EntraineurPrincipal is shown as "Entraineur Adjoint".
         /// </summary>
         public string Fonction
         {
-            get { return _entraineur.Fonction == TypeFonctionEncadrant.Entraineur ? "Entraineur" : "Entraineur Adjoint"; }
+            get { return _entraineur.Fonction == TypeFonctionEntraineur.EntraineurPrincipal ? "Entraineur" : "Entraineur Adjoint"; }
         }
 
         public int Ordre

@@ -826,7 +826,7 @@ namespace Basket2.ViewModel
             {
                 // When the count is not 5, the user's yes/no answer is passed to
                 // ConfirmeEntrerJeu, which does nothing on "no".
-                if (Membres.Count(param => (param.Licencie is Joueur) && (param.IsEnJeu)) != 5)
+                if (Membres.Count(param => (param.Membre is Joueur) && (param.IsEnJeu)) != 5)
                     Mediator.Instance.SendMessage(Strings.YesNoMessageBox, new MessageBoxMessage("Le nombre de joueurs sélectionnés est différent de 5.\nVoulez vous continuer ?", ConfirmeEntrerJeu));
                 else
                     ConfirmeEntrerJeu(true);
@@ -1281,7 +1281,7 @@ namespace Basket2.ViewModel
         {
             get
             {
-                if (_rencontre.PhaseRencontre == TypePhaseRencontre.ChoixJoueurs)
+                if (_rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative)
                     return Membres.Count(param => param.IsEnJeu) > 1;
                 else
                     return false;

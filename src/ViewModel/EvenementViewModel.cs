@@ -163,7 +163,7 @@ namespace Basket2.ViewModel
         /// <summary>
         /// The type tests run in order and the first match wins, so a derived event type must be
         /// tested before its base. Bench configuration events are edited in place with (true,
-        /// false). Any type not listed falls back to the event's own ModifierEvt().
+        /// false). Any type not listed falls back to the event's own ModifierEvt(true).
         /// </summary>
         public void Modifier()
         {
@@ -197,7 +197,7 @@ namespace Basket2.ViewModel
             }
             else
             {
-                _evenement.ModifierEvt();
+                _evenement.ModifierEvt(true);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Basket2.ViewModel
         {
             if (param)
             {
-                _evenement.AnnulerEvt();
+                _evenement.AnnulerEvt(true);
             }
             _evenement.Rencontre.SauvegardeAuto();
             Mediator.Instance.SendMessage(Strings.ResetJeuTabSequence, null);

@@ -740,12 +740,12 @@ namespace Basket2.ViewModel
         {
             get
             {
-                // Fouls can be entered before, during and after the match, including with no phase
-                // set, until the sheet is closed.
+                // Fouls can be entered before, during and after the match, including during the
+                // administrative entry, until the sheet is closed.
                 return
                     _rencontre.PhaseRencontre == TypePhaseRencontre.Match ||
                     _rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch ||
-                    _rencontre.PhaseRencontre == TypePhaseRencontre.Null ||
+                    _rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative ||
                     (_rencontre.PhaseRencontre == TypePhaseRencontre.ApresMatch && !_rencontre.Closured);
             }
         }
@@ -816,7 +816,7 @@ namespace Basket2.ViewModel
                     ((EquipeJeuTabViewModel)_equipe2ViewModel).DemandeChoixCapitaine ||
                     _rencontre.EquipeA.Capitaine == null ||
                     _rencontre.EquipeB.Capitaine == null) &&
-                    (_rencontre.PhaseRencontre == TypePhaseRencontre.Null ||
+                    (_rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative ||
                     _rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch ||
                     _rencontre.PhaseRencontre == TypePhaseRencontre.Match);
             }
@@ -887,7 +887,7 @@ namespace Basket2.ViewModel
             {
                 if(_lastFault != null
                     && _lastFault.Reparation != TypeReparationJoueur.Cancelled
-                    && _lastFault.Reparation != TypeReparationJoueur.Null
+                    && _lastFault.Reparation != TypeReparationJoueur.RemiseEnJeu
                     && _rencontre.PhaseRencontre == TypePhaseRencontre.Match)
                 {
                     LF();

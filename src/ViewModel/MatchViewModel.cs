@@ -39,14 +39,14 @@ namespace Basket2.ViewModel
             {
                 // The championship can change only before play starts and only when no rule set
                 // was imported. AllowOptionsModif checks the phase alone.
-                return !_rencontre.HasReglementImporte && ((_rencontre.PhaseRencontre == TypePhaseRencontre.DebutRencontre) || (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch));
+                return !_rencontre.HasReglementImporte && ((_rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative) || (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch));
             }
         }
         public Boolean AllowOptionsModif
         {
             get
             {
-                return (_rencontre.PhaseRencontre == TypePhaseRencontre.DebutRencontre) || (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch);
+                return (_rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative) || (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch);
             }
         }
         public string CatChampText => _rencontre.Reglement.informations.categorie.Value;

@@ -517,9 +517,9 @@ namespace Basket2.ViewModel
         {
             get
             {
-                // Deletion is allowed only before the match or while the phase is unknown, for a
-                // removable member, and while the team's entries are unconfirmed.
-                return ((Membre.Equipe.Rencontre.PhaseRencontre == TypePhaseRencontre.PhaseInconnue) ||
+                // Deletion is allowed only before the match or during the administrative entry, for
+                // a removable member, and while the team's entries are unconfirmed.
+                return ((Membre.Equipe.Rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative) ||
                         (Membre.Equipe.Rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch))
                     && (Membre.IsSupprimable)
                     && (!Membre.Equipe.EntreesJeuConfirmees());

@@ -94,7 +94,7 @@ namespace Basket2.ViewModel
             {
                 _isModifie = true;
                 _isReussi = value;
-                DernierTirType = (_isReussi) ? TypeTir.Marque : TypeTir.Rate;
+                DernierTirType = (_isReussi) ? TypeTir.Reussi : TypeTir.Manque;
                 OnPropertyChanged("IsReussi");
                 OnPropertyChanged("NbPts");
             }
@@ -287,7 +287,7 @@ namespace Basket2.ViewModel
 
             // Récupérer le dernier tir
 
-            _derTirType = (tir.IsReussi) ? TypeTir.Marque : TypeTir.Rate;
+            _derTirType = (tir.IsReussi) ? TypeTir.Reussi : TypeTir.Manque;
             IsReussi = tir.IsReussi;
             _derTirCible = new Position(tir.PositionCible.X, tir.PositionCible.Y);
             _derTirPos = new Position(tir.Position.X, tir.Position.Y);

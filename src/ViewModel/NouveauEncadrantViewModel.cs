@@ -119,7 +119,7 @@ namespace Basket2.ViewModel
                     // Once play has begun, an official holding a function from
                     // FonctionIndispensables can only be switched to another function from that
                     // same set.
-                    if (_rencontre.PhaseRencontre != TypePhaseRencontre.DebutRencontre && _rencontre.PhaseRencontre != TypePhaseRencontre.AvantMatch 
+                    if (_rencontre.PhaseRencontre != TypePhaseRencontre.SaisieAdministrative && _rencontre.PhaseRencontre != TypePhaseRencontre.AvantMatch 
                         && EncadrantRencontre.FonctionIndispensables.Count(f => _encadrant.Fonction == f) > 0)
                     {
                         foreach (var d in EncadrantRencontre.FonctionIndispensables)

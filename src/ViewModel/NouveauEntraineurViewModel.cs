@@ -3,6 +3,7 @@ using Basket2.Import.Model;
 using Basket2.Model;
 using Basket2.Model.Licencies;
 using Basket2.Properties;
+using EquipeAB = Basket2.Model.EquipeAB;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,9 +32,8 @@ namespace Basket2.ViewModel
         {
             _equipe = equipe;
             _entraineur = new Entraineur();
-            // A coach added once the match phase is known (anything but Inconnue) is flagged as
-            // added during the match.
-            _entraineur.IsAjoutPendantMatch = rencontre.PhaseRencontre != TypePhaseRencontre.Inconnue;
+            // A coach added after the administrative entry is flagged as added during the match.
+            _entraineur.IsAjoutPendantMatch = rencontre.PhaseRencontre != TypePhaseRencontre.SaisieAdministrative;
             SetLicencie(_entraineur);
             _entraineur.SetEquipe(equipe);
             // GetEntraineur must run before _isAdjoint is set, because the default role depends on
@@ -349,7 +349,7 @@ namespace Basket2.ViewModel
             // back to 0, "not filled in".
             try
             {
-                Diplome = Configuration.getInstance().diplomes.First(item => item.id == ll.diplome).level;
+                Diplome = (int)Configuration.getInstance().diplomes.First(item => item.id == ll.diplome).level;
             }
             catch(Exception)
             {
@@ -506,7 +506,7 @@ namespace Basket2.ViewModel
         /// Searching the licence list is only offered while adding, before the match starts.
         /// </summary>
         protected override bool CanRechercher {
-            get { return (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch || _rencontre.PhaseRencontre == TypePhaseRencontre.Inconnue) && TypeFenetre == TypeFenetre.Ajout; }
+            get { return (_rencontre.PhaseRencontre == TypePhaseRencontre.AvantMatch || _rencontre.PhaseRencontre == TypePhaseRencontre.SaisieAdministrative) && TypeFenetre == TypeFenetre.Ajout; }
         }
     }
 }

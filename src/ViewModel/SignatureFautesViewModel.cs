@@ -13,7 +13,7 @@ namespace Basket2.ViewModel
     {
         private List<FauteEventArgs> _list;
 
-        public SignatureFautesViewModel(Rencontre r, List<FauteEventArgs> l) : base(r, l.Exists(x => x.AvecRapport) ? Modality.Can : Modality.None)
+        public SignatureFautesViewModel(Rencontre r, List<FauteEventArgs> l) : base(r, l.Exists(x => x.AvecRapport) ? Modality.Can : Modality.Cannot)
         {
             _list = l;
 

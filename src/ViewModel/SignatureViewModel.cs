@@ -53,7 +53,7 @@ namespace Basket2.ViewModel
 
             Mediator.Instance.SendMessage(Strings.SignatureFinCancel);
             _rencontre.EvtDeroulementRencontre(TypeEvtDeroulementRencontre.ClotureMatch);
-            _rencontre.GenereExport();
+            _rencontre.GenereExport(null);
             _rencontre.SauvegardeAuto();
             Mediator.Instance.SendMessage(Strings.ChangeTabIndexCommand, 8);
         }
