@@ -19,6 +19,9 @@ namespace Basket2.ViewModel
         public ChoixCapitaineEnJeu(Equipe equipe, Rencontre rencontre, Action<Joueur> choix) : base(equipe, rencontre)
         {
             _choix = choix;
+            // Only players in play are offered. Attached before CurrentItem is read, as in
+            // ChoixCapitaineViewModel.
+            EquipeJoueursPossibles.Filter += EquipeJoueurEnJeu_Filter;
             // Preselects the view's current item. It is null on an empty list, which keeps Valider
             // disabled.
             JoueurSelected = EquipeJoueursPossibles.View.CurrentItem as MembreEquipeViewModel;
