@@ -146,7 +146,7 @@ namespace Basket2.Model
         public int NbPeriodesJouees {
             get
             {
-                return Math.Min(this.Numero, this.NbPeriodePremiereMiTps + this.NbPeriodeDeuxiemeMiTps);
+                return Math.Min(_numero, this.NbPeriodePremiereMiTps + this.NbPeriodeDeuxiemeMiTps);
             }
         }
 
@@ -154,7 +154,7 @@ namespace Basket2.Model
         public int NbProlongationsJouees {
             get
             {
-                return Math.Max(this.Numero - this.NbPeriodes, 0);
+                return Math.Max(_numero - this.NbPeriodes, 0);
             }
         }
 
