@@ -99,6 +99,14 @@ namespace Basket2
                 Mediator.Instance.Register(Strings.OkCancelMessageBox, OkCancelMessageBox);
                 Mediator.Instance.Register(Strings.ConfigurationCommand, this.ShowReglement);
                 Mediator.Instance.Register(Strings.NouvellePerteCommmand, this.ShowNouvellePerte);
+                Mediator.Instance.Register(Strings.RIICommand, this.ShowRII);
+                Mediator.Instance.Register(Strings.TempsMortCommand, this.ShowTempsMort);
+                Mediator.Instance.Register(Strings.NouvelleValidationCommand, this.ShowValidation);
+                Mediator.Instance.Register(Strings.SignatureFautesCommand, this.ShowSignatureFautes);
+                Mediator.Instance.Register(Strings.SignatureFinCommand, this.ShowSignatureFin);
+                Mediator.Instance.Register(Strings.SignatureIncidentCommand, this.ShowSignatureIncident);
+                Mediator.Instance.Register(Strings.SignatureReclamationCommand, this.ShowSignatureReclamation);
+                Mediator.Instance.Register(Strings.SignatureReserveCommand, this.ShowSignatureReserve);
                 Mediator.Instance.Register(Strings.ChoixPersonneCommand, this.ShowChoixPersonne);
                 Mediator.Instance.Register(Strings.OuvrirFichierCommand, ShowOpenFileDialog);
                 Mediator.Instance.Register(Strings.OuvrirArchiveCommand, ShowOpenArchiveDialog);
@@ -308,6 +316,110 @@ namespace Basket2
             if (param is PerteRencontreViewModel)
             {
                 new PerteRencontre() { DataContext = (PerteRencontreViewModel)param }.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Reserves, incidents, claims and team fouls share RIICommand; the view model type picks
+        /// the window. For an unknown type no window opens.
+        /// </summary>
+        private void ShowRII(object param)
+        {
+            Window w = null;
+            if (param is ReserveViewModel)
+            {
+                w = new Reserve();
+                w.DataContext = (ReserveViewModel)param;
+            }
+            else if (param is IncidentViewModel)
+            {
+                w = new Incident();
+                w.DataContext = (IncidentViewModel)param;
+            }
+            else if (param is ReclamationViewModel)
+            {
+                w = new Reclamation();
+                w.DataContext = (ReclamationViewModel)param;
+            }
+            else if (param is FauteEquipeViewModel)
+            {
+                w = new FauteEquipe();
+                w.DataContext = (FauteEquipeViewModel)param;
+            }
+            if (w != null)
+            {
+                w.ShowDialog();
+            }
+        }
+
+        private void ShowTempsMort(object param)
+        {
+            if (param is TempsMortViewModel)
+            {
+                new TempsMort() { DataContext = (TempsMortViewModel)param }.ShowDialog();
+            }
+        }
+
+        private void ShowValidation(object param)
+        {
+            if (param is ValidationViewModel)
+            {
+                new Validation() { DataContext = (ValidationViewModel)param }.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// The closing tab sends one ConfirmationFauteViewModel per foul, then the
+        /// SignatureFautesViewModel; each window is modal, so they follow one another.
+        /// </summary>
+        private void ShowSignatureFautes(object param)
+        {
+            Window w = null;
+            if (param is SignatureFautesViewModel)
+            {
+                w = new SignatureFautes();
+                w.DataContext = (SignatureFautesViewModel)param;
+            }
+            else if (param is ConfirmationFauteViewModel)
+            {
+                w = new ConfirmationFaute();
+                w.DataContext = (ConfirmationFauteViewModel)param;
+            }
+            if (w != null)
+            {
+                w.ShowDialog();
+            }
+        }
+
+        private void ShowSignatureFin(object param)
+        {
+            if (param is SignatureFinViewModel)
+            {
+                new SignatureFin() { DataContext = (SignatureFinViewModel)param }.ShowDialog();
+            }
+        }
+
+        private void ShowSignatureIncident(object param)
+        {
+            if (param is SignatureIncidentViewModel)
+            {
+                new SignatureIncident() { DataContext = (SignatureIncidentViewModel)param }.ShowDialog();
+            }
+        }
+
+        private void ShowSignatureReclamation(object param)
+        {
+            if (param is SignatureReclamationViewModel)
+            {
+                new SignatureReclamation() { DataContext = (SignatureReclamationViewModel)param }.ShowDialog();
+            }
+        }
+
+        private void ShowSignatureReserve(object param)
+        {
+            if (param is SignatureReserveViewModel)
+            {
+                new SignatureReserve() { DataContext = (SignatureReserveViewModel)param }.ShowDialog();
             }
         }
 
