@@ -100,6 +100,8 @@ namespace Basket2
                 Mediator.Instance.Register(Strings.ConfigurationCommand, this.ShowReglement);
                 Mediator.Instance.Register(Strings.NouvellePerteCommmand, this.ShowNouvellePerte);
                 Mediator.Instance.Register(Strings.ChoixPersonneCommand, this.ShowChoixPersonne);
+                Mediator.Instance.Register(Strings.ChoixJoueurCommand, this.ShowChoixJoueur);
+                Mediator.Instance.Register(Strings.ImprimerCommand, this.Imprimer);
                 Mediator.Instance.Register(Strings.OuvrirFichierCommand, ShowOpenFileDialog);
                 Mediator.Instance.Register(Strings.OuvrirArchiveCommand, ShowOpenArchiveDialog);
                 Mediator.Instance.Register(Strings.ChargerReglementCommand, ShowOpenReglementDialog);
@@ -336,6 +338,33 @@ namespace Basket2
             if (w != null)
             {
                 w.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Every picker of the ChoixMembreViewModel family (ChoixCapitaineViewModel,
+        /// ChoixCapitaineEnJeu, ChoixPersoFauteViewModel...) opens ChoixJoueur.
+        /// </summary>
+        private void ShowChoixJoueur(object param)
+        {
+            if (param is ChoixMembreViewModel)
+            {
+                new ChoixJoueur() { DataContext = (ChoixMembreViewModel)param }.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// The PDF file is handed to the system's print verb; a failure is shown as a warning.
+        /// </summary>
+        private void Imprimer(object param)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = (string)param, Verb = "print", UseShellExecute = true });
+            }
+            catch (Exception e)
+            {
+                WarningMessageBox("Impossible d'imprimer le document :\n" + e.Message);
             }
         }
 
