@@ -21,6 +21,7 @@ namespace Basket2.Biblio.PDF
     ///     &lt;tag name="equipe" number="0"&gt;           chemin "rencontre.equipe", numéro 0
     ///       &lt;tag name="joueur" number="1" count="12" dy="-15"&gt;   12 lignes, numéros 1 à 12
     ///         &lt;field name="faute" nb1="1" count="5" dx="12" .../&gt;  nb1 de 1 à 5
+    ///   &lt;texte x="" y="" w="" h="" nb1="1" count="40" dy="-9"&gt;{0}&lt;/texte&gt;   texte fixe, {0} = nb1
     /// </code>
     /// (x, y) est le coin haut gauche en unités PDF, y compté depuis le bas de la page. count
     /// répète un tag (numéro + 1) ou un champ (nb1 + 1) en le décalant de dx, dy à chaque fois.
@@ -92,7 +93,7 @@ namespace Basket2.Biblio.PDF
                         dessiner(enfant, path, x, y, context, cb, writer, resources, logger);
                     }
                 }
-                else if (e.Name == "field")
+                else if (e.Name == "field" || e.Name == "texte")
                 {
                     PDFEngineField f = new PDFEngineField
                     {
@@ -113,7 +114,14 @@ namespace Basket2.Biblio.PDF
                         reperes = _reperes,
                         resources = resources
                     };
-                    remplir(f, context, logger);
+                    if (e.Name == "texte")
+                    {
+                        f.putText(string.Format(CultureInfo.InvariantCulture, e.Value, f.nb1), BaseColor.Black, false);
+                    }
+                    else
+                    {
+                        remplir(f, context, logger);
+                    }
                 }
             }
         }

@@ -519,8 +519,16 @@ namespace Basket2.Biblio.PDF
                 }
             }
 
-            // signature.Value is parsed as WPF ink stroke data.
-            StrokeCollection strokeCollection = new StrokeCollection(new MemoryStream(signature.Value));
+            encre(signature.Value);
+        }
+
+        /// <summary>
+        /// The value is parsed as WPF ink stroke data. Kept out of signature so that an absent or
+        /// refused signature does not load PresentationCore (under Mono it cannot).
+        /// </summary>
+        private void encre(byte[] value)
+        {
+            StrokeCollection strokeCollection = new StrokeCollection(new MemoryStream(value));
 
             if (strokeCollection.Count > 0)
             {

@@ -234,8 +234,7 @@ namespace Basket2.Biblio.PDF {
                 }},
                 {"rencontre.logoSollezo", (path, f, c) =>
                 {
-                    // This image path is relative to the current working directory.
-                    f.putImageOnRight("logoJALSAVIA", "..\\..\\files\\images\\jalsavia.png");
+                    f.putImageOnRight("logoJALSAVIA", "files\\images\\jalsavia.png");
                     return true;
                 }},
                 {"rencontre.lieu", (path, f, c) =>
