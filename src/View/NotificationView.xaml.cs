@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Basket2.View
 {
@@ -17,5 +18,24 @@ namespace Basket2.View
         WARNING,
         ERROR,
         DANGER
+    }
+
+    /// <summary>
+    /// Bandeau qui affiche la Notification de son DataContext ; caché quand il n'y en a pas ou
+    /// quand on clique sur son bouton.
+    /// </summary>
+    public partial class NotificationView : UserControl
+    {
+        public NotificationView()
+        {
+            InitializeComponent();
+            Visibility = Visibility.Collapsed;
+            DataContextChanged += (s, e) => { Visibility = (e.NewValue is Notification) ? Visibility.Visible : Visibility.Collapsed; };
+        }
+
+        private void Bouton_Click(object sender, RoutedEventArgs e)
+        {
+            Visibility = Visibility.Collapsed;
+        }
     }
 }
