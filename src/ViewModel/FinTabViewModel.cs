@@ -568,6 +568,9 @@ namespace Basket2.ViewModel
         {
             if (ok)
             {
+                // The export is not saved with the match: a closed match opened again from its
+                // file builds it here.
+                _rencontre.GenereExport(null);
                 // These form fields are posted together with the export archive. The date uses the
                 // round-trip "o" format, which is ISO 8601 and keeps the offset.
                 Dictionary<string, object> dictionary = new Dictionary<string, object>();
