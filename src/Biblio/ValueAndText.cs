@@ -1,8 +1,11 @@
+using System;
+
 namespace Basket2.Biblio
 {
     /// <summary>
     /// Valeur d'une liste de choix avec le texte affiché pour elle.
     /// </summary>
+    [Serializable]
     public class ValueAndText<T>
     {
         public T Value { get; private set; }

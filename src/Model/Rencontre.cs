@@ -982,7 +982,7 @@ namespace Basket2.Model {
 			var disquepc = Configuration.getInstance().getCheminSauvegarde();
 			var path = Path.Combine(disquepc , Path.Combine(Strings.NomDossierRacineUtilisateur, NomDossierRencontre));
 			// When no key letter is known, only the PC copies are deleted.
-			var pathClef = LettreLecteurCleUsb == null? null : Path.Combine(LettreLecteurCleUsb, Path.Combine(Strings.NomDossierRacineUtilisateur, NomDossierRencontre));
+			var pathClef = string.IsNullOrEmpty(LettreLecteurCleUsb)? null : Path.Combine(LettreLecteurCleUsb, Path.Combine(Strings.NomDossierRacineUtilisateur, NomDossierRencontre));
 			foreach (var backup in backups) {
 				try {
 					File.Delete(Path.Combine(path, backup));
@@ -1347,7 +1347,7 @@ namespace Basket2.Model {
 			}
 			// A failure on the key clears the letter, both here and in the static copy, so later
 			// saves skip the key until it is set again. A failure on the PC is ignored.
-			if (LettreLecteurCleUsb != null) {
+			if (!string.IsNullOrEmpty(LettreLecteurCleUsb)) {
 				try {
 					SauvegardeManuelle(Path.Combine(Path.Combine(LettreLecteurCleUsb, cheminrencontre), filename));
 				}
@@ -1373,7 +1373,7 @@ namespace Basket2.Model {
 				string fileWithoutPath = "SauvegardeAuto" + NbSauvegardeAuto++ + "[" + EnumDescriptor.GetDescription(PhaseRencontre) + "-" + s + "].em";
 				var cheminsauvegarde = Configuration.getInstance().getCheminSauvegarde();
 				var cheminrencontre = Path.Combine(Strings.NomDossierRacineUtilisateur, NomDossierRencontre);
-				var chemins = LettreLecteurCleUsb != null
+				var chemins = !string.IsNullOrEmpty(LettreLecteurCleUsb)
 					? new string[] {
 						Path.Combine(Path.Combine(cheminsauvegarde, cheminrencontre), fileWithoutPath),
 						Path.Combine(Path.Combine(LettreLecteurCleUsb, cheminrencontre), fileWithoutPath)

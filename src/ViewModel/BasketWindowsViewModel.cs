@@ -845,6 +845,7 @@ namespace Basket2.ViewModel
                 _rencontre.FinMatch -= OnClotureMatch;
                 _rencontre.SauvegardeEffectuee -= OnSauvegardeRencontre;
                 _rencontre.PropertyChanged -= _rencontre_PropertyChanged;
+                DesinscrireViewModels();
             }
 
             _rencontre = null;
@@ -864,12 +865,22 @@ namespace Basket2.ViewModel
             (DemarrageTabViewModel as DemarrageTabViewModel).ResetTab();
         }
 
+        /// <summary>
+        /// Les ViewModels de la rencontre remplacée ne répondent plus aux messages du Mediator.
+        /// </summary>
+        private void DesinscrireViewModels() {
+            _jeuTabViewModel?.Desinscrire();
+            (_histoTabViewModel as HistoTabViewModel)?.Desinscrire();
+            (_adminTabViewModel as AdminTabViewModel)?.Desinscrire();
+        }
+
         private void ChargerRencontre(Rencontre r) {
             if(_rencontre != null) {
                 //Désinscription des evenements de l'ancienne rencontre
                 _rencontre.FinMatch -= OnClotureMatch;
                 _rencontre.SauvegardeEffectuee -= OnSauvegardeRencontre;
                 _rencontre.PropertyChanged -= _rencontre_PropertyChanged;
+                DesinscrireViewModels();
             }
 
             _rencontre = r;

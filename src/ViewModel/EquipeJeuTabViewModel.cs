@@ -204,12 +204,20 @@ namespace Basket2.ViewModel
 
             // When entering a new person is cancelled, the member list is reloaded to drop any
             // partial entry.
-            Mediator.Instance.Register(Strings.NouvellePersonneCancel, new Action<object>(
+            Mediator.Instance.Register(Strings.NouvellePersonneCancel, _nouvellePersonneCancel = new Action<object>(
                 (object e) =>
                 {
                     Membres.UpdateData();
                 }
                 ));
+        }
+
+        private Action<object> _nouvellePersonneCancel;
+
+        public override void Desinscrire()
+        {
+            base.Desinscrire();
+            Mediator.Instance.Unregister(Strings.NouvellePersonneCancel, _nouvellePersonneCancel);
         }
 #region Proprietes
 

@@ -149,6 +149,14 @@ namespace Basket2.ViewModel
         }
 
         /// <summary>
+        /// Retire les abonnements au Mediator, quand la rencontre est remplacée.
+        /// </summary>
+        public virtual void Desinscrire()
+        {
+            Mediator.Instance.Unregister(Properties.Strings.UpdateDataList, MembreUpdate);
+        }
+
+        /// <summary>
         /// Création et abonnement aux évènements des ViewModel d'équipe.
         /// </summary>
         private void CreerEvenements()

@@ -402,6 +402,16 @@ namespace Basket2.ViewModel
             Mediator.Instance.Register(Properties.Strings.ResetJeuTabSequence, ResetTabCommand);
         }
 
+        public override void Desinscrire()
+        {
+            base.Desinscrire();
+            Mediator.Instance.Unregister(Properties.Strings.DisplayNotificationCommand, DisplayNotification);
+            Mediator.Instance.Unregister(Properties.Strings.HideNotificationCommand, HideNotification);
+            Mediator.Instance.Unregister(Properties.Strings.NouvelleFauteCommand, OnNouvelleFauteCommand);
+            Mediator.Instance.Unregister(Properties.Strings.ModifierTirOpen, OnModifierTirCommand);
+            Mediator.Instance.Unregister(Properties.Strings.ResetJeuTabSequence, ResetTabCommand);
+        }
+
         private void OnSelectionEntreesJeuChanged()
         {
             // Each team needs more than one player in play (at least 2) before the pending

@@ -88,5 +88,14 @@ namespace Basket2.ViewModel
             _rencontre = rencontre;
             DisplayName = Strings.TabViewModel_DisplayName;
         }
+
+        /// <summary>
+        /// Retire les abonnements au Mediator des ViewModels d'équipe, quand la rencontre est remplacée.
+        /// </summary>
+        public virtual void Desinscrire()
+        {
+            (_equipe1ViewModel as EquipeViewModel)?.Desinscrire();
+            (_equipe2ViewModel as EquipeViewModel)?.Desinscrire();
+        }
     }
 }
