@@ -1137,6 +1137,7 @@ namespace Basket2.ViewModel
 
         public void Options() {
             Mediator.Instance.SendMessage(Strings.ConfigurationCommand, new ConfigurationViewModel());
+            OnPropertyChanged("HasAdvancedFeature");
         }
 
         private void CheminSauvegardeLecteur(string path) {

@@ -19,9 +19,6 @@ namespace Basket2.ViewModel
         public ChoixCapitaineEnJeu(Equipe equipe, Rencontre rencontre, Action<Joueur> choix) : base(equipe, rencontre)
         {
             _choix = choix;
-            // Only players in play are offered. Attached before CurrentItem is read, as in
-            // ChoixCapitaineViewModel.
-            EquipeJoueursPossibles.Filter += EquipeJoueurEnJeu_Filter;
             // Preselects the view's current item. It is null on an empty list, which keeps Valider
             // disabled.
             JoueurSelected = EquipeJoueursPossibles.View.CurrentItem as MembreEquipeViewModel;
@@ -54,8 +51,8 @@ namespace Basket2.ViewModel
 
         protected override void validation()
         {
-            // The callback gets null when the selected member is not a Joueur.
-            _choix.Invoke(JoueurSelected.Membre as Joueur);
+            // The callback gets null when no member is selected or it is not a Joueur.
+            _choix.Invoke(JoueurSelected?.Membre as Joueur);
         }
     }
 }

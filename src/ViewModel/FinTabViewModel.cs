@@ -62,6 +62,18 @@ namespace Basket2.ViewModel
             // border, because BorderEnvoiFichierExportVisible is its negation.
             WaitMsgVisible = !rencontre.Closured;
             Impression = TypeImpression.FeuilleDeMarque;
+
+            // A foul, incident, claim or reserve recorded, cancelled or changed later changes what
+            // is left to sign.
+            EventHandler<BaseEventArgs> aSigner = (sender, e) =>
+            {
+                OnPropertyChanged("FautesPoss");
+                OnPropertyChanged("IncidentPoss");
+                OnPropertyChanged("ReclamationPoss");
+                OnPropertyChanged("ReservePoss");
+            };
+            rencontre.Historique.EvenementAddedToHistorique += aSigner;
+            rencontre.Historique.EvenementRemovedFromHistorique += aSigner;
         }
 
         #endregion

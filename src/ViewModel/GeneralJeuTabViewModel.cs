@@ -115,6 +115,7 @@ namespace Basket2.ViewModel
                     if (e.PropertyName.Equals("EtatChronoON"))
                     {
                         OnPropertyChanged("EtatChronoON");
+                        OnPropertyChanged("ContentButtonStartStop");
                         OnPropertyChanged("CanFin");
                         OnPropertyChanged("CanPeriodeSuiv");
                     }
