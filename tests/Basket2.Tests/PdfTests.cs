@@ -92,20 +92,33 @@ namespace Basket2.Tests
         /// </summary>
         private static List<string> Textes(MemoryStream pdf)
         {
-            List<string> textes = new List<string>();
+            return TextesPlaces(pdf).Select(t => t.Key).ToList();
+        }
+
+        /// <summary>
+        /// Les mêmes chaînes, chacune avec la hauteur de sa ligne de base (dernier Tm).
+        /// </summary>
+        private static List<KeyValuePair<string, float>> TextesPlaces(MemoryStream pdf)
+        {
+            List<KeyValuePair<string, float>> textes = new List<KeyValuePair<string, float>>();
             PdfReader reader = new PdfReader(pdf.ToArray());
             for (int page = 1; page <= reader.NumberOfPages; page++)
             {
                 PdfContentParser parser = new PdfContentParser(new PrTokeniser(reader.GetPageContent(page)));
                 List<PdfObject> operandes = new List<PdfObject>();
+                float y = 0;
                 while (parser.Parse(operandes).Count > 0)
                 {
                     string op = operandes[operandes.Count - 1].ToString();
+                    if (op == "Tm")
+                    {
+                        y = ((PdfNumber)operandes[operandes.Count - 2]).FloatValue;
+                    }
                     if (op == "Tj" || op == "TJ" || op == "'" || op == "\"")
                     {
                         PdfObject o = operandes[operandes.Count - 2];
                         IEnumerable<PdfObject> morceaux = o.IsArray() ? ((PdfArray)o).ArrayList : new List<PdfObject> { o };
-                        textes.Add(string.Concat(morceaux.OfType<PdfString>().Select(s => new string(s.GetBytes().Select(b => (char)b).ToArray()))));
+                        textes.Add(new KeyValuePair<string, float>(string.Concat(morceaux.OfType<PdfString>().Select(s => new string(s.GetBytes().Select(b => (char)b).ToArray()))), y));
                     }
                 }
             }
@@ -127,6 +140,18 @@ namespace Basket2.Tests
             Assert.Equal(2, textes.Count(t => t == "75"));
             Assert.Equal(2, textes.Count(t => t == "68"));
             Assert.Contains("CONTESTATION", textes);
+        }
+
+        [Fact]
+        public void Au_verso_le_motif_d_un_incident_est_ecrit_a_cote_de_son_libelle()
+        {
+            dataFDM data = Rencontre();
+            data.incidents = new[] { new dataFDMIncident { motif = "Ballon perce", moment = moment.Pendant, signatures = new dataFDMIncidentSignatures() } };
+            MemoryStream pdf = new MemoryStream();
+            PDFMarque.genere(data, pdf, null);
+            List<KeyValuePair<string, float>> textes = TextesPlaces(pdf);
+            float motif = textes.Single(t => t.Key == "BALLON PERCE").Value;
+            Assert.Contains(textes, t => t.Key == "Motif" && t.Value == motif);
         }
 
         [Fact]
