@@ -472,7 +472,7 @@ namespace Basket2
         {
             try
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = (string)param, Verb = "print", UseShellExecute = true });
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = Modules.Utils.Files.AvecExtensionPdf((string)param), Verb = "print", UseShellExecute = true });
             }
             catch (Exception e)
             {

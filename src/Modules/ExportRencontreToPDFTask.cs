@@ -18,6 +18,12 @@ namespace Basket2.Modules
         private readonly Rencontre _rencontre;
         private readonly string _dossier;
 
+        /// <summary>
+        /// Deux exports de la même rencontre à la fois (Lock à la clôture, puis l'onglet de fin)
+        /// écrivent les mêmes fichiers : chaque fichier est écrit par un seul à la fois.
+        /// </summary>
+        private static readonly object _verrou = new object();
+
         public ExportRencontreToPDFTask(Rencontre rencontre)
             : this(rencontre, rencontre.CheminSauvegardePC)
         {
@@ -53,9 +59,12 @@ namespace Basket2.Modules
         {
             string nom = prefixe + "_[" + _rencontre.NomDossierRencontre + "].pdf";
             string chemin = Path.Combine(_dossier, nom);
-            using (FileStream fichier = File.Create(chemin))
+            lock (_verrou)
             {
-                generer(fichier);
+                using (FileStream fichier = File.Create(chemin))
+                {
+                    generer(fichier);
+                }
             }
             return new PdfDocEntry(typeDocument, nom, chemin) { FullPath = chemin };
         }

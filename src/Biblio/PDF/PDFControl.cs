@@ -2,21 +2,26 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Windows.Threading;
+using Basket2.Modules.Utils;
+using Microsoft.Web.WebView2.WinForms;
 
 namespace Basket2.Biblio.PDF
 {
     /// <summary>
-    /// Visionneuse PDF d'un onglet : un navigateur qui affiche le fichier dont il reçoit le chemin.
+    /// Visionneuse PDF d'un onglet : un WebView2 (moteur Edge, qui affiche lui-même les PDF) sur le
+    /// fichier dont il reçoit le chemin.
     /// </summary>
     public class PDFControl : UserControl
     {
-        private readonly WebBrowser _navigateur;
+        private readonly WebView2 _navigateur;
         private readonly Dispatcher _dispatcher;
 
         public PDFControl()
         {
             _dispatcher = Dispatcher.CurrentDispatcher;
-            _navigateur = new WebBrowser();
+            _navigateur = new WebView2();
+            // Le dossier de données par défaut est à côté du programme, qui n'y écrit pas toujours.
+            _navigateur.CreationProperties = new CoreWebView2CreationProperties { UserDataFolder = Path.Combine(Path.GetTempPath(), "Basket2.WebView2") };
             _navigateur.Dock = DockStyle.Fill;
             Controls.Add(_navigateur);
         }
@@ -37,11 +42,11 @@ namespace Basket2.Biblio.PDF
             string chemin = param as string;
             if (string.IsNullOrEmpty(chemin))
             {
-                _navigateur.Navigate("about:blank");
+                _navigateur.Source = new Uri("about:blank");
             }
             else
             {
-                _navigateur.Navigate(new Uri(Path.GetFullPath(chemin)));
+                _navigateur.Source = new Uri(Files.AvecExtensionPdf(Path.GetFullPath(chemin)));
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace Basket2.Modules.Utils
@@ -18,6 +19,21 @@ namespace Basket2.Modules.Utils
             }
             catch (IOException) { }
             catch (System.UnauthorizedAccessException) { }
+        }
+
+        /// <summary>
+        /// Chemin du PDF sous un nom qui finit par .pdf : les documents générés sont des .tmp, que ni
+        /// la visionneuse ni l'application d'impression ne prennent pour des PDF. Ils sont copiés
+        /// à côté, en .tmp.pdf.
+        /// </summary>
+        public static string AvecExtensionPdf(string path)
+        {
+            if (path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase))
+            {
+                return path;
+            }
+            File.Copy(path, path + ".pdf", true);
+            return path + ".pdf";
         }
     }
 }
