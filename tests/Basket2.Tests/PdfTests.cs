@@ -11,9 +11,10 @@ namespace Basket2.Tests
 {
     public class PdfTests
     {
-        private static dataFDMStatistiques Stats(uint points)
+        // Comme dataFDMEquipe : seuls les joueurs et le total de l'équipe ont un temps de jeu.
+        private static dataFDMStatistiques Stats(uint points, string tempsDeJeu = null)
         {
-            return new dataFDMStatistiques { nbPoints = points, nbTirs = points / 2, tempsDeJeu = "PT10M30S" };
+            return new dataFDMStatistiques { nbPoints = points, nbTirs = points / 2, tempsDeJeu = tempsDeJeu };
         }
 
         private static dataFDMEquipe Equipe(string nom, uint id, string[] noms, uint[] paniers)
@@ -21,7 +22,7 @@ namespace Basket2.Tests
             dataFDMEquipeJoueur[] joueurs = noms.Select((n, i) => new dataFDMEquipeJoueur
             {
                 id = id + (uint)i, nom = n, prenom = "Jean", numero = (uint)(4 + i), licence = "VT00" + (id + i),
-                isDepart = i < 5, capitaine = i == 0, capitaineDbtMatch = i == 0, statistiques = Stats(10),
+                isDepart = i < 5, capitaine = i == 0, capitaineDbtMatch = i == 0, statistiques = Stats(10, "PT10M30S"),
                 fautes = new[] { new dataFDMFaute { id = id + (uint)i, type = typeFaute.P, periode = 1 } }
             }).ToArray();
             // Un panier par quart temps, tiré par le premier joueur.
@@ -32,7 +33,7 @@ namespace Basket2.Tests
             }).ToArray();
             dataFDMEquipeStatistiques stats = new dataFDMEquipeStatistiques
             {
-                total = Stats(30), cinqDepart = Stats(20), banc = Stats(10), premiereMT = Stats(15), secondeMT = Stats(15),
+                total = Stats(30, "PT40M"), cinqDepart = Stats(20), banc = Stats(10), premiereMT = Stats(15), secondeMT = Stats(15),
                 prolongations = Stats(0), avantageMaximumTemps = "PT5M", dureeAvantage = "PT20M"
             };
             return new dataFDMEquipe

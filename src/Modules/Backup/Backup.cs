@@ -24,7 +24,7 @@ namespace Basket2.Modules.Backup
             }
 
             BinaryFormatter bf = new BinaryFormatter();
-            using (FileStream m = File.Open(path, FileMode.CreateNew))
+            using (FileStream m = File.Open(path, FileMode.Create))
             {
                 bf.Serialize(m, r);
             }
