@@ -1229,11 +1229,14 @@ namespace Basket2.ViewModel
         }
 
         public void PerteRencontreDefaut() {
+            // Each team's view model is found by its team: after a reload with swapped benches,
+            // Equipe1ViewModel is team B's.
+            EquipeJeuTabViewModel[] equipes = { (EquipeJeuTabViewModel)_jeuTabViewModel.Equipe1ViewModel, (EquipeJeuTabViewModel)_jeuTabViewModel.Equipe2ViewModel };
             if(_rencontre.EquipeA.Joueurs.Count(j => j.IsEnJeu == true) < 2) {
-                ((EquipeJeuTabViewModel)_jeuTabViewModel.Equipe1ViewModel).PerteRencontreDefaut(this, EventArgs.Empty);
+                equipes.First(e => e.Equipe == Model.EquipeAB.EquipeA).PerteRencontreDefaut(this, EventArgs.Empty);
             }
             if(_rencontre.EquipeB.Joueurs.Count(j => j.IsEnJeu == true) < 2) {
-                ((EquipeJeuTabViewModel)_jeuTabViewModel.Equipe2ViewModel).PerteRencontreDefaut(this, EventArgs.Empty);
+                equipes.First(e => e.Equipe == Model.EquipeAB.EquipeB).PerteRencontreDefaut(this, EventArgs.Empty);
             }
         }
 

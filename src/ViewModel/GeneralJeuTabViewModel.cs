@@ -88,7 +88,7 @@ namespace Basket2.ViewModel
         /// <summary>
         /// Le texte du boutton Start/Stop
         /// </summary>
-        public String ContentButtonStartStop { get { if (EtatChronoON) return "STOP"; return "START"; } }
+        public String ContentButtonStartStop { get { if (ChronoManuOn) return "STOP"; return "START"; } }
         #endregion
         #region Constructeur
         public GeneralJeuTabViewModel(Rencontre rencontre, Action cancelInputSeq)
@@ -102,7 +102,7 @@ namespace Basket2.ViewModel
 
             rencontre.PropertyChanged += (object sender, PropertyChangedEventArgs e) =>
                 {
-                    if (e.PropertyName.Equals("DecChronoOn")) OnPropertyChanged("ChronoManuOn");
+                    if (e.PropertyName.Equals("DecChronoOn")) { OnPropertyChanged("ChronoManuOn"); OnPropertyChanged("ContentButtonStartStop"); }
                 };
             rencontre.PropertyChanged += (object sender, PropertyChangedEventArgs e) =>
                 {
@@ -115,7 +115,6 @@ namespace Basket2.ViewModel
                     if (e.PropertyName.Equals("EtatChronoON"))
                     {
                         OnPropertyChanged("EtatChronoON");
-                        OnPropertyChanged("ContentButtonStartStop");
                         OnPropertyChanged("CanFin");
                         OnPropertyChanged("CanPeriodeSuiv");
                     }

@@ -256,6 +256,7 @@ namespace Basket2.ViewModel
 
         public void LoadEncadrantFields(LicenciesLicencie ll)
         {
+            NumLicence = ll.licence;
             NumNational = ll.numNational;
             Prenom = ll.prenom;
             Nom = ll.nom;

@@ -341,6 +341,7 @@ namespace Basket2.ViewModel
         /// </summary>
         public void LoadEntraineurFields(LicenciesLicencie ll)
         {
+            NumLicence = ll.licence;
             NumNational = ll.numNational;
             Prenom = ll.prenom;
             Nom = ll.nom;
