@@ -167,6 +167,31 @@ namespace Basket2.Tests
         }
 
         [Fact]
+        public void Apres_la_courbe_pointillee_du_graphique_les_traits_redeviennent_pleins()
+        {
+            MemoryStream pdf = new MemoryStream();
+            StatsPDF.genere(Rencontre(), pdf, null);
+            // Tableaux de tirets des opérateurs d, page par page.
+            PdfReader reader = new PdfReader(pdf.ToArray());
+            List<List<PdfArray>> tirets = new List<List<PdfArray>>();
+            for (int page = 1; page <= reader.NumberOfPages; page++)
+            {
+                PdfContentParser parser = new PdfContentParser(new PrTokeniser(reader.GetPageContent(page)));
+                List<PdfObject> operandes = new List<PdfObject>();
+                tirets.Add(new List<PdfArray>());
+                while (parser.Parse(operandes).Count > 0)
+                {
+                    if (operandes[operandes.Count - 1].ToString() == "d")
+                        tirets[page - 1].Add((PdfArray)operandes[0]);
+                }
+            }
+            reader.Close();
+            // La courbe de l'équipe B est en tirets, puis un tableau vide remet le trait plein.
+            List<PdfArray> graphique = tirets.Single(p => p.Any(t => t.Size > 0));
+            Assert.Contains(graphique.SkipWhile(t => t.Size == 0), t => t.Size == 0);
+        }
+
+        [Fact]
         public void L_historique_donne_equipes_score_et_evenements()
         {
             MemoryStream pdf = new MemoryStream();

@@ -472,7 +472,7 @@ namespace Basket2.Biblio.PDF
             }
             this.cb.Stroke();
 
-            // Team B is dashed. SetLineDash(1, 0) afterwards restores a solid line.
+            // Team B is dashed. SetLineDash(0) afterwards restores a solid line.
             this.cb.SetLineDash(2f, 3f);
             this.cb.MoveTo(x, y - h);
             foreach (KeyValuePair<int, int> point in pointsB)
@@ -480,7 +480,7 @@ namespace Basket2.Biblio.PDF
                 this.cb.LineTo(x + ((float)(w * point.Key)) / temps, y - h + ((float)(h * point.Value)) / points);
             }
             this.cb.Stroke();
-            this.cb.SetLineDash(1f, 0f);
+            this.cb.SetLineDash(0f);
 
 
         }
