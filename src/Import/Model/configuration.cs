@@ -202,9 +202,9 @@ namespace Basket2.Import.Model {
 
         public string getAdresseTelechargement()
         {
-            if (Basket2.Modules.Configuration.ConfigLocale.externalGet != null)
+            if (!string.IsNullOrEmpty(Basket2.Modules.Configuration.ConfigLocale.externalGet))
             {
-                return null;
+                return Basket2.Modules.Configuration.ConfigLocale.externalGet;
             }
 
             return Configuration.getInstance().external.get;
