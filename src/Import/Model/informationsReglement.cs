@@ -32,6 +32,7 @@ namespace Basket2.Import.Model {
             newR.championnat = new InformationsReglementChampionnat();
             newR.championnat.Value = r.championnat.Value;
             newR.championnat.id = r.championnat.id;
+            newR.charteJoueur = r.charteJoueur;
             newR.coordonnees = r.coordonnees;
             newR.image = r.image;
             return newR;
