@@ -571,9 +571,9 @@ namespace Basket2.Model
 			if (!Reglement.regles.statutEntraineurMinSpecified)
 				return true;
 
-			// A qualification of 0 or less cannot be compared, so it is reported as unverifiable
-			// rather than insufficient.
-			if (EntraineurEnPoste.Diplome <= 0)
+			// No coach in post, or a qualification of 0 or less, cannot be compared, so it is
+			// reported as unverifiable rather than insufficient.
+			if (EntraineurEnPoste == null || EntraineurEnPoste.Diplome <= 0)
 			{
 				bufferIncident.Add(
 						new ValueAndText<AnomalieEventArgs>(
