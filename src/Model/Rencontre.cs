@@ -1343,10 +1343,11 @@ namespace Basket2.Model {
 				SauvegardeManuelle(Path.Combine(Path.Combine(cheminsauvegarde, cheminrencontre), filename));
 			}
 			catch (Exception) {
-				// no op
+				// A file that is not a backup (the final file) passes the error to the caller.
+				if (!addToBackups) throw;
 			}
 			// A failure on the key clears the letter, both here and in the static copy, so later
-			// saves skip the key until it is set again. A failure on the PC is ignored.
+			// saves skip the key until it is set again. A failure on the PC is ignored for a backup.
 			if (!string.IsNullOrEmpty(LettreLecteurCleUsb)) {
 				try {
 					SauvegardeManuelle(Path.Combine(Path.Combine(LettreLecteurCleUsb, cheminrencontre), filename));

@@ -1541,7 +1541,11 @@ namespace Basket2.ViewModel
         internal void Sauvegarde() {
             //Sauvegarde si necessaire
             if(_rencontre != null) {
-                _rencontre.SauvegardeManuelle(_rencontre.NomDossierRencontre + ".em", false);
+                try {
+                    _rencontre.SauvegardeManuelle(_rencontre.NomDossierRencontre + ".em", false);
+                } catch(Exception e) {
+                    Mediator.Instance.SendMessage(Strings.WarningMessageBox, "La sauvegarde a échoué !\n\nReason : " + e.ToString());
+                }
             }
         }
 
