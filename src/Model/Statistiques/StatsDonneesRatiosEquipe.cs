@@ -74,7 +74,7 @@ namespace Basket2.Model.Statistiques
             bool EgaliteEnCours = true;
             List<KeyValuePair<int, TimeSpan>> lScores = new List<KeyValuePair<int, TimeSpan>>();
             List<int> lScoresParPeriode = new List<int>();
-            int scoreLocal = 0;
+            int scoreLocal = Equipe.Handicap;
             int scorePeriode = 0;
             int avDerniere = 0;
             int avMax = 0;
@@ -152,8 +152,8 @@ namespace Basket2.Model.Statistiques
                         }
                         serie2ch = 0;
                         ptsAprBP_act = false;
-                        // Any made basket ends the current possession.
-                        if (poss)
+                        // A made basket by this team ends the current possession.
+                        if (poss && t.Equipe == Equipe)
                         {
                             poss = false;
                             // Running mean of possession length: mean 20 s over 2, then 26 s,
