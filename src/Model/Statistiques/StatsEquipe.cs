@@ -189,6 +189,8 @@ namespace Basket2.Model.Statistiques
             if ((evtT as TirEventArgs).IsReussi)
             {
                 Score -= (evtT as TirEventArgs).NbPoint;
+                if (ScoreEquipeChanged != null)
+                    ScoreEquipeChanged.Invoke(this, EventArgs.Empty);
             }
 
             TotalEquipe.RestituerEvt(evtT as TirEventArgs);
