@@ -95,11 +95,13 @@ namespace Basket2.Model.Statistiques
 
         /// <summary>
         /// Only undoing the last remaining entry makes the player count as never having entered.
-        /// Undoing a later entry keeps the first-entry period and the running clock.
+        /// Undoing a later entry keeps the first-entry period; the running clock stops if that entry started it.
         /// </summary>
         private void DefaireEvtEntreeEnJeu(object sender, BaseEventArgs evtAj)
         {
             _entryCount--;
+            if (_hasTimeLastEntrance && evtAj.TpsJeu == _timeLastEntrance)
+                _hasTimeLastEntrance = false;
             if (_entryCount == 0)
             {
                 PeriodeFirstEntrance = null;
