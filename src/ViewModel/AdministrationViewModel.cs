@@ -284,6 +284,8 @@ namespace Basket2.ViewModel
                 if (_equipe.Joueurs.Exists((jr) => { return (jr.NumMaillot == _joueur.NumMaillot && jr != _joueur); }))
                 {
                     Mediator.Instance.SendMessage(Strings.YesNoMessageBox, new MessageBoxMessage("Le numéro " + _joueur.NumMaillot + " est déjà pris par un autre joueur.\nVoulez-vous échanger les maillots ?", ChangmentNumMaillot));
+                    if (_equipe.Joueurs.Exists((jr) => { return (jr.NumMaillot == _joueur.NumMaillot && jr != _joueur); }))
+                        return;
                 }
                 else
                 {
