@@ -69,6 +69,8 @@ namespace Basket2.ViewModel
         /// </summary>
         protected override void validation()
         {
+            if (JoueurSelected == null)
+                return;
             if (_evtDeclencheur == null)
                 _equipe.EvtDesignationCapitaine(JoueurSelected.Membre as Joueur);
             else
