@@ -194,7 +194,7 @@ namespace Basket2.ViewModel
             _equipe.EntreesJeuConfirmeesChanged += new EventHandler(EntreesJeuEventHandler);
             _equipe.DernierEvtChanged += new EventHandler(DernierEvtChangedEventHandler);
             _equipe.Stats.ScoreEquipeChanged += (x, y) => OnPropertyChanged("Score");
-            _equipe.Stats.PropertiesChanged += (x, y) => { OnPropertyChanged("FauteEquipe"); OnPropertyChanged("NbTempsMort"); };
+            _equipe.Stats.PropertiesChanged += StatsPropertiesChangedEventHandler;
             _equipe.DemandeChoixJoueur += DemandeChoixJoueur;
             _equipe.DemandeChoixEntraineur += DemandeChoixEntraineur;
             _equipe.PerteRencontreParDefaut += PerteRencontreDefaut;
@@ -699,7 +699,10 @@ namespace Basket2.ViewModel
                 if (_demandeChoixNewCap)
                     StartInputSequence(new Action<MembreEquipe>(SaisieDesignerCapitaine), "Sélectionner un nouveau capitaine d'équipe");
                 else if (_demandeChoixRemplacant)
+                {
+                    _demandeChoixRemplacant = false;
                     StartInputSequence(null, "Sélectionner un joueur remplacant pour l'équipe " + (m.Equipe.LettreEquipe == EquipeAB.EquipeA ? "A" : "B"));
+                }
             }
         }
 
@@ -724,7 +727,10 @@ namespace Basket2.ViewModel
                 // A replacement request left over from a disqualification is chained after the
                 // captain has been chosen.
                 if (_demandeChoixRemplacant)
+                {
+                    _demandeChoixRemplacant = false;
                     StartInputSequence(null, "Sélectionner un joueur remplacant pour l'équipe " + (m.Equipe.LettreEquipe == EquipeAB.EquipeA ? "A" : "B"));
+                }
             }
         }
 
@@ -1197,6 +1203,7 @@ namespace Basket2.ViewModel
             _equipe.EntreesJeuConfirmeesChanged -= new EventHandler(EntreesJeuEventHandler);
             _equipe.DernierEvtChanged -= new EventHandler(DernierEvtChangedEventHandler);
             _equipe.Stats.ScoreEquipeChanged -= (x, y) => OnPropertyChanged("Score");
+            _equipe.Stats.PropertiesChanged -= StatsPropertiesChangedEventHandler;
             _equipe.DemandeChoixJoueur -= DemandeChoixJoueur;
             _equipe.DemandeChoixEntraineur -= DemandeChoixEntraineur;
             _equipe.PerteRencontreParDefaut -= PerteRencontreDefaut;
@@ -1206,6 +1213,7 @@ namespace Basket2.ViewModel
             _equipe.EntreesJeuConfirmeesChanged += new EventHandler(EntreesJeuEventHandler);
             _equipe.DernierEvtChanged += new EventHandler(DernierEvtChangedEventHandler);
             _equipe.Stats.ScoreEquipeChanged += (x, y) => OnPropertyChanged("Score");
+            _equipe.Stats.PropertiesChanged += StatsPropertiesChangedEventHandler;
             _equipe.DemandeChoixJoueur += DemandeChoixJoueur;
             _equipe.DemandeChoixEntraineur += DemandeChoixEntraineur;
             _equipe.PerteRencontreParDefaut += PerteRencontreDefaut;
@@ -1229,6 +1237,15 @@ namespace Basket2.ViewModel
         {
             OnPropertyChanged("DernierEventTemps");
             OnPropertyChanged("DernierEventLibelle");
+        }
+
+        /// <summary>
+        /// callback sur changement des statistiques de l'équipe
+        /// </summary>
+        private void StatsPropertiesChangedEventHandler(object sender, EventArgs e)
+        {
+            OnPropertyChanged("FauteEquipe");
+            OnPropertyChanged("NbTempsMort");
         }
 
         /// <summary>
