@@ -34,7 +34,10 @@ namespace Basket2.ViewModel
             JoueursPossibles.Filter += EquipeJoueur_Filter;
 
             JoueurSelected = JoueursPossibles.View.CurrentItem as MembreEquipeViewModel;
-            JoueurSelected.IsSelected = true;
+            if (JoueurSelected != null)
+            {
+                JoueurSelected.IsSelected = true;
+            }
         }
 
         /// <summary>
