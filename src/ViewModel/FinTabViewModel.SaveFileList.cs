@@ -64,6 +64,7 @@ namespace Basket2.ViewModel
 
         private void onError(ASyncTask<List<PdfDocEntry>> task, Exception e)
         {
+            WaitMsgVisible = false;
             Mediator.Instance.SendMessage(Strings.WarningMessageBox, e.Message);
         }
 
