@@ -531,8 +531,8 @@ namespace Basket2.ViewModel
 
         public void SignatureReclamation()
         {
-            // Only claims that are both unsigned and unconfirmed get a dialog.
-            List<BaseEventArgs> found = _rencontre.Historique.Evenements.FindAll(evt => evt is ReclamationEventArgs && (evt as ReclamationEventArgs).ManqueSignature() && (evt as ReclamationEventArgs).ConfirmationReclamation == null && evt.Etat != TypeEtatEvt.Annule);
+            // Every non-cancelled claim that still has no confirmation gets a dialog.
+            List<BaseEventArgs> found = _rencontre.Historique.Evenements.FindAll(evt => evt is ReclamationEventArgs && (evt as ReclamationEventArgs).ConfirmationReclamation == null && evt.Etat != TypeEtatEvt.Annule);
             foreach (BaseEventArgs rec in found)
             {
                 Mediator.Instance.SendMessage(Strings.SignatureReclamationCommand, new SignatureReclamationViewModel(rec, _rencontre));
@@ -635,7 +635,7 @@ namespace Basket2.ViewModel
             if (IncidentExis)
             {
                 body += "Les incidents suivants ont été enregistrés lors de la rencontre :\n";
-                foreach (IncidentEventArgs inc in this._rencontre.Historique.Evenements.FindAll(evt => evt is IncidentEventArgs))
+                foreach (IncidentEventArgs inc in this._rencontre.Historique.Evenements.FindAll(evt => evt is IncidentEventArgs && evt.Etat != TypeEtatEvt.Annule))
                 {
                     body += "-" + inc.Motif + "\n";
                 }
