@@ -216,7 +216,7 @@ namespace Basket2.ViewModel
         {
             get
             {
-                return _rencontre.DateRencontre.ToString("hh:mm");
+                return _rencontre.HeureRencontre.ToString("HH:mm");
             }
         }
         public String Poule
