@@ -149,7 +149,7 @@ namespace Basket2.ViewModel
                     return;
 
                 _isAdjoint = value;
-                OnPropertyChanged("isAdjoint");
+                OnPropertyChanged("IsAdjoint");
             }
         }
 
@@ -468,7 +468,7 @@ namespace Basket2.ViewModel
         {
             base.AllPropertyChanged();
             OnPropertyChanged("Diplome");
-            OnPropertyChanged("isAdjoint");
+            OnPropertyChanged("IsAdjoint");
         }
 
         private void GetEntraineur()
