@@ -114,8 +114,8 @@ namespace Basket2.ViewModel
                             elements.Add(new KeyValuePair<char, uint>('J', data.context.getIdOfJoueur(joueur.Joueur)));
                         }
                 }
-                // The wait message is shown before the worker starts, and the worker hides it on
-                // success.
+                // The wait message is shown before the worker starts, and the worker hides it when
+                // done.
                 WaitMsgVisible = true;
                 StatsDetailleesArg arg = new StatsDetailleesArg(data, elements);
                 // The PDF is built on a separate thread so the UI stays responsive. The export and
@@ -144,6 +144,7 @@ namespace Basket2.ViewModel
             catch (System.Exception e)
             {
                 Basket2.Biblio.Mediator.Instance.SendMessage(Strings.WarningMessageBox, "Erreur lors de la génération de la feuille de statistiques : " + e.Message);
+                WaitMsgVisible = false;
             }
         }
         #endregion
