@@ -149,9 +149,10 @@ namespace Basket2.ViewModel
 
             // True only in the last period of the second half, where the period number equals the
             // periods of both halves added together, for example 2 + 2 = 4.
-            bool cond1 = _rencontre.Periode.Numero == (long) (r.phases.premiereMT.nbPeriodes + r.phases.secondeMT.nbPeriodes);
+            var periode = _tmEvt != null ? _tmEvt.Periode : _rencontre.Periode;
+            bool cond1 = periode.Numero == (long) (r.phases.premiereMT.nbPeriodes + r.phases.secondeMT.nbPeriodes);
             // Compared against the edited event's Count, or 0 for a new timeout.
-            bool cond2 = e.Stats.NbTempsMortParMiTps( _rencontre.Periode ) == (_tmEvt != null ? _tmEvt.Count : 0);
+            bool cond2 = e.Stats.NbTempsMortParMiTps( periode ) == (_tmEvt != null ? _tmEvt.Count : 0);
             // A strict comparison. With a 10-minute period, only minutes 9 and 10 qualify.
             bool cond3 = _minuteJeu > ( r.dureePeriode_TS.TotalMinutes - 2 );
             bool cond4 = e.Stats.NbTMRestant > 2;
