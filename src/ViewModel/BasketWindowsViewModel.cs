@@ -1001,6 +1001,7 @@ namespace Basket2.ViewModel
                 ((ApercuTabViewModel)ApercuTabViewModel).WaitMsgVisible = false;
             } catch(Exception e) {
                 Mediator.Instance.SendMessage(Strings.WarningMessageBox, "Erreur lors de la génération de la feuille de statistiques : " + e.Message);
+                ((ApercuTabViewModel)ApercuTabViewModel).WaitMsgVisible = false;
             }
         }
 
@@ -1024,6 +1025,7 @@ namespace Basket2.ViewModel
                 ((MarqueTabViewModel)MarqueTabViewModel).WaitMsgVisible = false;
             } catch(Exception e) {
                 Mediator.Instance.SendMessage(Strings.WarningMessageBox, "Erreur lors de la génération de la feuille de marque : " + e.Message + "\n\n" + e.StackTrace);
+                ((MarqueTabViewModel)MarqueTabViewModel).WaitMsgVisible = false;
             }
         }
 
@@ -1047,6 +1049,7 @@ namespace Basket2.ViewModel
                 ((ListeRemarquesTabViewModel)ListeRemarquesTabViewModel).WaitMsgVisible = false;
             } catch(Exception e) {
                 Mediator.Instance.SendMessage(Strings.WarningMessageBox, "Erreur lors de la génération de la feuille de remarques : " + e.Message);
+                ((ListeRemarquesTabViewModel)ListeRemarquesTabViewModel).WaitMsgVisible = false;
             }
         }
 
