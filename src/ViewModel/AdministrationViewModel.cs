@@ -232,6 +232,14 @@ namespace Basket2.ViewModel
             }
         }
 
+        /// <summary>
+        /// True while another player of the team wears the edited player's shirt number.
+        /// </summary>
+        private bool MaillotPris()
+        {
+            return _equipe.Joueurs.Exists((jr) => { return (jr.NumMaillot == _joueur.NumMaillot && jr != _joueur); });
+        }
+
         private LicenciesLicencie findMatchFromImport()
         {
             foreach (ValueAndText < LicenciesLicencie > vaal in ListeLicencies)
@@ -267,7 +275,7 @@ namespace Basket2.ViewModel
                 {
                     Mediator.Instance.SendMessage(Strings.YesNoMessageBox, new MessageBoxMessage("Un joueur avec le numéro de licence \"" + _joueur.NumLicence + "\" existe déjà.\nVoulez tout de même l'ajouter ? ", ConfirmationSave));
                 }
-                else if (_equipe.Joueurs.Exists((jr) => { return (jr.NumMaillot == _joueur.NumMaillot && jr != _joueur); }))
+                else if (MaillotPris())
                 {
                     Mediator.Instance.SendMessage(Strings.WarningMessageBox, "Le numéro " + _joueur.NumMaillot + " est déjà pris par un autre joueur.");
                 }
@@ -280,11 +288,12 @@ namespace Basket2.ViewModel
             {
 
                 // When editing, a shirt clash asks whether to swap. The answer arrives in
-                // ChangmentNumMaillot, while the captain steps below run straight on.
-                if (_equipe.Joueurs.Exists((jr) => { return (jr.NumMaillot == _joueur.NumMaillot && jr != _joueur); }))
+                // ChangmentNumMaillot; a refused swap keeps the clash and stops the save here,
+                // an accepted one goes on to the captain steps below.
+                if (MaillotPris())
                 {
                     Mediator.Instance.SendMessage(Strings.YesNoMessageBox, new MessageBoxMessage("Le numéro " + _joueur.NumMaillot + " est déjà pris par un autre joueur.\nVoulez-vous échanger les maillots ?", ChangmentNumMaillot));
-                    if (_equipe.Joueurs.Exists((jr) => { return (jr.NumMaillot == _joueur.NumMaillot && jr != _joueur); }))
+                    if (MaillotPris())
                         return;
                 }
                 else
