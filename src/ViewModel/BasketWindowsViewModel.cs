@@ -1491,6 +1491,7 @@ namespace Basket2.ViewModel
             try {
                 //Creation du Deserializer
                 BinaryFormatter deserializer = new BinaryFormatter();
+                deserializer.Binder = new Modules.Backup.RencontreBinder();
 
                 //Deserializer la rencontre a partir du fichier
                 r = (Rencontre)deserializer.Deserialize(streamFichier);

@@ -337,6 +337,7 @@ namespace Basket2.ViewModel
                     using (FileStream fichierRencontre = new FileStream(path, FileMode.Open, FileAccess.Read))
                     {
                         BinaryFormatter formatteur = new BinaryFormatter();
+                        formatteur.Binder = new RencontreBinder();
 
                         rencontre = (Model.Rencontre)formatteur.Deserialize(fichierRencontre);
                         rencontre.AfterLoad();
@@ -503,6 +504,7 @@ namespace Basket2.ViewModel
                     try
                     {
                         BinaryFormatter formatter = new BinaryFormatter();
+                        formatter.Binder = new RencontreBinder();
 
                         file = File.Open(_rencontreRecup.paths[0], FileMode.Open);
                         _rencontre = (Model.Rencontre)formatter.Deserialize(file);
