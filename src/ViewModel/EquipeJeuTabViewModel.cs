@@ -671,8 +671,10 @@ namespace Basket2.ViewModel
                     _byPassWarningMembreEquipe = j;
                     DeselectionnerMembre();
                 }
-                else
+                else if (_actionJeuTabSurSelectionMembreEquipe != null)
                     _actionJeuTabSurSelectionMembreEquipe(j);
+                else
+                    ResetInputSequence(this);
             }
             else
                 ResetInputSequence(this);
