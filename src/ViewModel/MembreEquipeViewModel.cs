@@ -194,7 +194,7 @@ namespace Basket2.ViewModel
                         return OdresJeu.Equipe;
 
                     else
-                        return OdresJeu.JoueurEnJeu;
+                        return IsEnJeu ? OdresJeu.JoueurEnJeu : OdresJeu.JoueurRemplacant;
                 }
                 return OdresJeu.Entraineur;
             }

@@ -1,5 +1,6 @@
 using System;
 using Basket2.Biblio;
+using Basket2.Model.Licencies;
 using Basket2.Modules.Configuration;
 using Basket2.Properties;
 using Basket2.ViewModel;
@@ -46,6 +47,16 @@ namespace Basket2.Tests
                 Mediator.Instance.Unregister(Strings.OuvrirDossierCommand, choisirDossier);
                 ConfigLocale.userPath = dossierAvant;
             }
+        }
+
+        [Fact]
+        public void Un_joueur_sur_le_banc_est_classe_remplacant()
+        {
+            MembreEquipeViewModel joueur = new MembreEquipeViewModel(new Joueur());
+            Assert.Equal(OdresJeu.JoueurRemplacant, joueur.OrdreJeu);
+
+            joueur.IsEnJeu = true;
+            Assert.Equal(OdresJeu.JoueurEnJeu, joueur.OrdreJeu);
         }
 
         [Fact]
